@@ -1,0 +1,58 @@
+#region Using directives
+
+using System.ComponentModel;
+using Nokia.NtaBlockLibrary.UISupport;
+
+#endregion
+
+namespace Nokia.NtaBlockLibrary.InstrumentSubBlocks
+{
+    /// <summary>
+    /// Instrument setting that names a WCDMA waveform file.
+    /// </summary>
+    [TypeConverter( typeof( PropertySorter ) )]
+    public class WcdmaWaveformFromFile : InstrumentExtension
+    {
+        #region Constructors
+
+        [PropertyOrder(0)]
+        public override InstrumentExtensionType InstrumentExtentionType
+        {
+            get {             
+                return InstrumentExtensionType.WcdmaWaveformFromFile;                
+            }
+        }
+      
+        #endregion
+
+        #region Private data
+
+        private string path;
+
+        #endregion
+
+        #region Public properties
+
+        /// <summary>
+        /// The path is stored as given, and no check is made here.
+        /// </summary>
+        [PropertyOrder(1)]
+        [Description( "Used to control the transmit antenna connector\r\n\n" +
+        "" )]
+        public string Path
+        {
+            get { return this.path; }
+            set { this.path = value; }
+        }
+
+        /// <summary>
+        /// The value is hidden from the property sheet. Its trailing note describes one byte per
+        /// path, used as a boolean.
+        /// </summary>
+        [Browsable(false)]
+        [Description("For future extensions. Activation data for additional paths.")]
+        public string AdditionalPathsActivation { get; set; }//one byte per path - bool
+
+        #endregion
+    }
+}

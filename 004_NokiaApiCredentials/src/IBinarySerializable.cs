@@ -1,0 +1,10 @@
+using System.IO;
+
+namespace Nokia.Api.Credentials
+{
+    internal interface IBinarySerializable
+    {
+        void Write(BinaryWriter writer);
+        void Read(BinaryReader reader);
+    }
+}
