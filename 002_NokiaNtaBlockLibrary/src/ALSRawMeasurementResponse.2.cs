@@ -10,21 +10,8 @@ namespace Nokia.NtaBlockLibrary
     /// <summary>
     /// Response from the ambient light sensor. It carries lux, glare, UV readings and status flags.
     /// </summary>
-    public sealed class ALSRawMeasurementResponse : ResponseSubBlock
+    public sealed partial class ALSRawMeasurementResponse : ResponseSubBlock
     {
-        #region Constructors
-
-        public ALSRawMeasurementResponse()
-        {
-        }
-
-        public ALSRawMeasurementResponse(int status, int info) : base(status, info)
-        {
-        }
-
-
-        #endregion
-
         #region Private data
 
         /// <summary>
@@ -56,17 +43,6 @@ namespace Nokia.NtaBlockLibrary
         #endregion
 
         #region Public properties
-
-        /// <summary>
-        /// The block type is fixed for this response.
-        /// </summary>
-        public override SubBlockType SubBlockType
-        {
-            get
-            {
-                return SubBlockType.ALSRawMeasurementResponse;
-            }
-        }
 
         /// <summary>
         /// Lux value

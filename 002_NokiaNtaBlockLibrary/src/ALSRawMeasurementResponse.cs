@@ -6,7 +6,7 @@ namespace Nokia.NtaBlockLibrary
     /// <summary>
 	/// This class implements the response raw measurement
     /// </summary>
-    public sealed class ALSRawMeasurementResponse : ResponseSubBlock
+    public sealed partial class ALSRawMeasurementResponse : ResponseSubBlock
     {
         #region fields
         /// <summary>
@@ -44,7 +44,7 @@ namespace Nokia.NtaBlockLibrary
         #endregion
 
         /// <summary>
-        /// Gets the subblock type
+        /// Gets the subblock type. The block type is fixed for this response.
         /// </summary>
         public override SubBlockType SubBlockType
         {

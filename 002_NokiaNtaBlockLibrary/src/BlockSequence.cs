@@ -78,6 +78,20 @@ namespace Nokia.NtaBlockLibrary
         }
 
         /// <summary>
+        /// Loads an xml signalling file written by Save
+        /// </summary>
+        /// <param name="fileName">The file name</param>
+        /// <returns>The sequence read from the file</returns>
+        public static BlockSequence Load(string fileName)
+        {
+            using (FileStream filestream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(BlockSequence));
+                return (BlockSequence)serializer.Deserialize(filestream);
+            }
+        }
+
+        /// <summary>
         /// A deep copy made by an XML round trip: only what XmlSerializer writes survives, so
         /// fields it skips come back at their defaults.
         /// </summary>

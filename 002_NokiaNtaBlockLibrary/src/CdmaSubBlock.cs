@@ -1,0 +1,62 @@
+#region Using directives
+
+using System;
+using Nokia.NtaBlockLibrary.UISupport;
+
+#endregion
+
+namespace Nokia.NtaBlockLibrary
+{
+    /// <summary>
+    /// Base class for CDMA2000 requests that hold a single band and channel.
+    /// </summary>
+    [Serializable]
+    public abstract class CdmaSubBlock : SubBlock
+    {
+        #region Constructors
+
+        protected CdmaSubBlock()
+        {
+        }
+
+        protected CdmaSubBlock(Cdma2kBand rfBand, string channel)
+        {
+            RFBand = rfBand;
+            Channel = channel;
+        }
+
+        #endregion
+
+        #region Private data
+
+        private Cdma2kBand rfBand;
+        private string channel;
+
+        #endregion
+
+        #region Public properties
+
+        /// <summary>
+        /// RF band
+        /// </summary>
+        [PropertyOrder(1)]
+        public Cdma2kBand RFBand
+        {
+            get { return this.rfBand; }
+            set { this.rfBand = value; }
+        }
+
+        /// <summary>
+        /// Channel: a number, or a name that SetChannels resolves through the channel look-up
+        /// table.
+        /// </summary>
+        [PropertyOrder(2)]
+        public string Channel
+        {
+            get { return this.channel; }
+            set { this.channel = value; }
+        }
+
+        #endregion
+    }
+}
