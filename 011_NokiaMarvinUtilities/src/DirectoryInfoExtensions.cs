@@ -162,11 +162,11 @@ namespace Nokia.Marvin.Utilities
             {
                 // Any file under a ".svn" folder at any depth is ignored, mirroring what the copy
                 // skips.
-                if (!file.FullName.Contains(@"\.svn\"))
+                if (!file.FullName.Contains(Path.DirectorySeparatorChar + ".svn" + Path.DirectorySeparatorChar))
                 {
                     // Keys are paths relative to the directory, e.g. "C:\a\sub\x.tp" under "C:\a"
                     // becomes "sub\x.tp", so two trees rooted at different places can be compared.
-                    string relativeFilePath = file.FullName.Replace(directory.FullName + @"\", "");
+                    string relativeFilePath = file.FullName.Replace(directory.FullName + Path.DirectorySeparatorChar, "");
                     output.Add(relativeFilePath, fileCrc.GetCRC32(file.FullName));
                 }
             }
