@@ -7,7 +7,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Application
   /// <summary>
   /// This class provides creation of named mutexes.
   /// </summary>
-  internal class SessionMutex : IDisposable
+  public class SessionMutex : IDisposable
   {
     private readonly Mutex singleInstanceMutex;
 
