@@ -11,8 +11,8 @@ namespace Nokia.CareSuite.UI.Controls
         private bool imageDocked;
 
         /// <summary>
-        /// Gets or sets a value indicating whether the image sits at the left edge with the text
-        /// beside it, rather than under the text.
+        /// Gets or sets a value indicating whether the image sits at the left edge of the button
+        /// rather than in its middle.
         /// </summary>
         public bool ImageDocked
         {
@@ -25,7 +25,6 @@ namespace Nokia.CareSuite.UI.Controls
             {
                 imageDocked = value;
                 ImageAlign = value ? ContentAlignment.MiddleLeft : ContentAlignment.MiddleCenter;
-                TextImageRelation = value ? TextImageRelation.ImageBeforeText : TextImageRelation.Overlay;
             }
         }
     }
