@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Nokia.CareSuite.Applications;
+using Nokia.CareSuite.Applications.ApplicationLauncher.Application;
 using Nokia.CareSuite.Configuration.ApplicationConfiguration;
 using Nokia.CareSuite.Connectivity;
 using Nokia.CareSuite.DataPackages;
@@ -67,7 +68,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
 
                     if (processes.Count > 0 && processes[0].MainWindowHandle != IntPtr.Zero)
                     {
-                        MultiTools.SplashScreen.SystemHelper.BringToFront(processes[0].MainWindowHandle);
+                        new SystemHelper().BringToFront(processes[0].MainWindowHandle);
                     }
 
                     // A second instance exits with -1 without touching preferences, connectivity
@@ -89,10 +90,10 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
                     ThreadPool.SetMinThreads(16, 16);
 
                     FiReManager fireManager = new FiReManager();
-                    ApplicationInfo applicationInfo = new ApplicationInfo ();
+                    ApplicationInfo applicationInfo = ApplicationInfo.FromAssembly(System.Reflection.Assembly.GetEntryAssembly());
                     // Unreadable preferences fall back to defaults instead of throwing, so a
                     // damaged store still lets the tool start.
-                    IPreferences preferences = new Nokia.CareSuite.Preferences.Preferences(applicationInfo) { ReadErrorPolicy = ReadErrorPolicy.DefaultValue, WriteErrorPolicy = WriteErrorPolicy.None };
+                    IPreferences preferences = new Nokia.CareSuite.Preferences.Preferences(applicationInfo) { ReadErrorPolicy = ReadErrorPolicy.UseDefaultValue, WriteErrorPolicy = WriteErrorPolicy.None };
 
                     IPreferencesAccessor preferenceAccessor = preferences.GetApplicationPreferenceAccessor();
 
@@ -106,7 +107,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
                         case ProxyType.Manual:
                             {
                                 string proxyAddress = preferenceAccessor.Read<string>(PreferenceProxyAddress);
-                                // With the DefaultValue read policy, a missing or unreadable port
+                                // With the UseDefaultValue read policy, a missing or unreadable port
                                 // reads as the int default.
                                 int proxyPort = preferenceAccessor.Read<int>(PreferenceProxyPort);
                                 string proxyUsername = preferenceAccessor.Read<string>(PreferenceProxyUserName);
@@ -135,7 +136,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
                     Nokia.CareSuite.PlugIns.FiRe.FiRe fiRe = new Nokia.CareSuite.PlugIns.FiRe.FiRe(fireManager, fiReConverter);
                     IOnlineAccess onlineAccess = new OnlineAccess(fiRe, applicationNetworkMode);
                     SignInWorkflow signInWorkflowPlugin = new SignInWorkflow(
-                            onlineAccess,
+                            applicationNetworkMode,
                             fireManager,
                             preferences,
                             selectedProxy,
@@ -185,7 +186,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
 
                     // The splash screen is started before the slow engine setup below and is
                     // closed only from the main form's Load handler.
-                    var splashScreen = new MultiTools.SplashScreen.SplashScreenHelper();
+                    var splashScreen = new PlugIns.SplashScreen.SplashScreenHelper();
                     splashScreen.Start();
                     splashScreen.SetMessage(Nokia.CareSuite.MultiSoftwareUpdater.Properties.Resources.SplashScreenFuseMessage);
 

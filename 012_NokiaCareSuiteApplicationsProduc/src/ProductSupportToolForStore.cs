@@ -13,6 +13,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
+    using Nokia.CareSuite.Applications.ApplicationLauncher.Application;
     using Nokia.CareSuite.Configuration.ApplicationConfiguration;
     using Nokia.CareSuite.Connectivity;
     using Nokia.CareSuite.DataPackages;
