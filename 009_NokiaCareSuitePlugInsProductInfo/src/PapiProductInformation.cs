@@ -2,17 +2,20 @@ using Nokia.ProductApi.ProductInformation;
 using System.Runtime.InteropServices;
 using Nokia.CareSuite.Diagnostics;
 using Nokia.CareSuite.ProductAdaptation;
+using Nokia.RD.PlugIn.Attributes;
 
 namespace Nokia.CareSuite.PlugIns.ProductInformation
 {
     /// <summary>
     /// Each read asks papi for the product again, so nothing is cached between calls.
     /// </summary>
+    [PlugIn]
     public sealed class PapiProductInformation : IProductInfo, IProductAdaptation
     {
         private readonly IPapi papi;
 
         [System.CLSCompliant(false)]
+        [System.ComponentModel.Composition.ImportingConstructor]
         public PapiProductInformation(IPapi papi)
         {
             this.papi = papi;

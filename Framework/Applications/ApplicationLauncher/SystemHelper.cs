@@ -27,13 +27,25 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Application
         }
 
         /// <summary>
-        /// Reads a value of a key given by its full name (e.g. HKEY_LOCAL_MACHINE\SOFTWARE\...);
-        /// null when the key or value is missing.
+        /// Reads a value of a key given without its hive (e.g. Software\Nokia\...), from HKCU or else
+        /// HKLM; null when the key or value is missing.
         /// </summary>
         public string GetRegistryValue(string registryKey, string registryValue)
         {
-            object value = Registry.GetValue(registryKey, registryValue, null);
-            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+            // The key is looked up under HKCU first, then under HKLM.
+            foreach (RegistryKey root in new[] { Registry.CurrentUser, Registry.LocalMachine })
+            {
+                using (RegistryKey key = root.OpenSubKey(registryKey))
+                {
+                    object value = key == null ? null : key.GetValue(registryValue);
+                    if (value != null)
+                    {
+                        return Convert.ToString(value, CultureInfo.InvariantCulture);
+                    }
+                }
+            }
+
+            return null;
         }
 
         public void CreateDirectory(string directory)
