@@ -111,5 +111,70 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ApplicationsFeatureIcon {
+            get {
+                object obj = ResourceManager.GetObject("ApplicationsFeatureIcon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap UpdatesFeatureIcon {
+            get {
+                object obj = ResourceManager.GetObject("UpdatesFeatureIcon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The operation could not be completed..
+        /// </summary>
+        internal static string WarningDialog_DefaultText {
+            get {
+                return ResourceManager.GetString("WarningDialog_DefaultText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updates are available. Open Updates to download and install them..
+        /// </summary>
+        internal static string UpdatesAvailableStatus_OutOfDate {
+            get {
+                return ResourceManager.GetString("UpdatesAvailableStatus_OutOfDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to You are not signed in. Sign in to check for and download updates..
+        /// </summary>
+        internal static string SignInRequired_ErrorMessage {
+            get {
+                return ResourceManager.GetString("SignInRequired_ErrorMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The update was installed. Restart the computer to complete the installation..
+        /// </summary>
+        internal static string Installation_RestartRequired {
+            get {
+                return ResourceManager.GetString("Installation_RestartRequired", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The installer ended with exit code {0}. {1}.
+        /// </summary>
+        internal static string Installation_FailedExitCode {
+            get {
+                return ResourceManager.GetString("Installation_FailedExitCode", resourceCulture);
+            }
+        }
     }
 }
