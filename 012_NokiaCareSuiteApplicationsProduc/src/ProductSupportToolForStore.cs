@@ -14,6 +14,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using Nokia.CareSuite.Applications.ApplicationLauncher.Application;
+    using Nokia.CareSuite.Applications.ApplicationLauncher.Preferences;
     using Nokia.CareSuite.Configuration.ApplicationConfiguration;
     using Nokia.CareSuite.Connectivity;
     using Nokia.CareSuite.DataPackages;
@@ -39,7 +40,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
     using Nokia.CareSuite.PlugIns.PreferencesEditor.LogPreferences;
     using Nokia.CareSuite.PlugIns.PreferencesWorkflow;
     using Nokia.CareSuite.PlugIns.ProductInformation;
-    using Nokia.CareSuite.PlugIns.ProductSelection;
+    using Nokia.CareSuite.ProductSelection;
     using Nokia.CareSuite.PlugIns.ProductSoftwareStatus;
     using Nokia.CareSuite.PlugIns.ProductSupportConfigurationReader;
     using Nokia.CareSuite.PlugIns.RefurbishLoggerWrapper;
@@ -500,6 +501,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
                 murzimUefi.Initialize();
                 ChiTest chiTest = new ChiTest(chiTestConnection, dataPackage);
                 chiTest.Initialize();
+                Draco draco = new Draco(selectedConnection);
                 // The model name reader needs Papi, and selectedProduct below needs the
                 // application configuration. Both are initialized before the feature host uses
                 // them.
@@ -510,8 +512,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
                 papiConnectionModelNameReader.Initialize();
 
                 // Selected product.
-                SelectedProduct selectedProduct = new SelectedProduct(selectedConnection, applicationConfiguration);
-                selectedProduct.Initialize();
+                SelectedProduct selectedProduct = new SelectedProduct(selectedConnection);
 
                 // Create plug-in references for feature host
                 ProductSupportConfigurationReader featurePackConfigurationReader =
@@ -601,6 +602,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
                 AttributedModelServices.AddExportedValue<IMurzimLabel>(compositionBatch, murzimLabel);
                 AttributedModelServices.AddExportedValue<IMurzimUefi>(compositionBatch, murzimUefi);
                 AttributedModelServices.AddExportedValue<IChiTest>(compositionBatch, chiTest);
+                AttributedModelServices.AddExportedValue<IDraco>(compositionBatch, draco);
                 AttributedModelServices.AddExportedValue<IProductSoftwareStatus>(compositionBatch, productSoftwareStatus);
                 AttributedModelServices.AddExportedValue<ISoftwareUpdatePolicy>(compositionBatch, softwareUpdatePolicy);
                 AttributedModelServices.AddExportedValue<IDisplayPolicy>(compositionBatch, displayPolicy);
