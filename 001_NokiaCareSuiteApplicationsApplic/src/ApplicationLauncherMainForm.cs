@@ -86,6 +86,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher
                     FlatStyle = FlatStyle.Flat,
                     BackColor = SystemColors.Control,
                 };
+                button.FlatAppearance.CheckedBackColor = SystemColors.Window;
                 button.Click += (sender, e) => this.SelectFeature(name);
                 this.featureButtons.Add(name, button);
                 this.featurePanel.Controls.Add(button);

@@ -21,13 +21,14 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
         public ApplicationLaunchControl(ApplicationSoftwareInfo applicationInfo)
         {
             this.ApplicationInfo = applicationInfo;
+            // The width the list gives its rows, set first so the right-anchored link keeps its place.
+            this.Size = new Size(590, 54);
 
             this.nameLabel = new Label { Text = applicationInfo.FriendlyName, Font = new Font(this.Font, FontStyle.Bold), AutoSize = true, Location = new Point(8, 8) };
             this.credentialLabel = new Label { AutoSize = true, Location = new Point(8, 30) };
-            this.signOutLinkLabel = new LinkLabel { Text = "Sign out", AutoSize = true, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(330, 30), TabStop = false };
+            this.signOutLinkLabel = new LinkLabel { Text = "Sign out", AutoSize = true, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(500, 30), TabStop = false };
             this.signOutLinkLabel.LinkClicked += this.HandleSignOutLinkClicked;
 
-            this.Height = 54;
             this.Dock = DockStyle.Top;
             this.BackColor = SystemColors.Window;
             this.BorderStyle = BorderStyle.FixedSingle;

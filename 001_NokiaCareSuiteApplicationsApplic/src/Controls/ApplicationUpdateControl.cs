@@ -54,6 +54,8 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
         public ApplicationUpdateControl(ApplicationUpdateInfo applicationUpdateInfo)
         {
             this.ApplicationUpdateInfo = applicationUpdateInfo;
+            // The width the list gives its rows, set first so the right-anchored controls keep their place.
+            this.Size = new Size(590, 86);
 
             this.nameLabel = new Label { Text = applicationUpdateInfo.ApplicationInfo.FriendlyName + " " + applicationUpdateInfo.ApplicationInfo.Version, Font = new Font(this.Font, FontStyle.Bold), AutoSize = true, Location = new Point(8, 8) };
             this.statusLabel = new Label { AutoSize = true, Location = new Point(8, 30) };
@@ -64,7 +66,6 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
             this.signOutLinkLabel = new LinkLabel { Text = "Sign out", AutoSize = true, Location = new Point(490, 28), Anchor = AnchorStyles.Top | AnchorStyles.Right };
             this.signOutLinkLabel.LinkClicked += this.HandleSignOutLinkClicked;
 
-            this.Height = 86;
             this.Dock = DockStyle.Top;
             this.BackColor = SystemColors.Window;
             this.BorderStyle = BorderStyle.FixedSingle;
