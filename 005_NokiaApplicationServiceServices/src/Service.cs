@@ -61,8 +61,8 @@ namespace Nokia.ApplicationService.Services
         {
             // Init runs before the worker starts, so DoWork sees initialized state.
             this.Init(mainService);
-            this.worker.Start();
             IsRunning = true;
+            this.worker.Start();
         }
 
         public void Dispose()
