@@ -50,7 +50,7 @@ namespace Tests.Marvin
                 DateTime end = DateTime.Now.AddSeconds(10);
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList())
                     {
                         if (open != form && (open.Text == "Error" || DateTime.Now > end))
                         {

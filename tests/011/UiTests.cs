@@ -38,7 +38,7 @@ namespace Tests.Marvin
                 DateTime end = DateTime.Now.AddSeconds(10);
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList())
                     {
                         var fileName = Controls(open).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
                         if (fileName != null && open.AcceptButton != null && titles.Count == 0)
