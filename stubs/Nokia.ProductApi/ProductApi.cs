@@ -1,5 +1,5 @@
 // Stand-in for the outside product API (PAPI, a phone's COM library): opens the product on a
-// connection and reads its detection information. The product is the stand-in phone
+// connection, reads its detection information and writes software packages to it. The product is the stand-in phone
 // (stubs/StandInPhone); a read fails with a COMException, as the COM library does, when that phone is
 // not connected on the connection asked for.
 namespace Nokia.ProductApi
@@ -41,12 +41,24 @@ namespace Nokia.ProductApi
     {
         /// <summary>Gets the product information component.</summary>
         IProductInformation ProductInformation { get; }
+
+        /// <summary>Gets the software update component.</summary>
+        ISoftwareUpdate SoftwareUpdate { get; }
+    }
+
+    /// <summary>
+    /// The software update component: writes a software package to the product.
+    /// </summary>
+    public interface ISoftwareUpdate
+    {
+        /// <summary>Writes the software package file to the product.</summary>
+        void Flash(string packageFilePath);
     }
 
     /// <summary>
     /// The product on one connection.
     /// </summary>
-    internal sealed class Product : IProduct, IProductInformation, IProductDetection
+    internal sealed class Product : IProduct, IProductInformation, IProductDetection, ISoftwareUpdate
     {
         private readonly string connectionId;
 
@@ -68,6 +80,18 @@ namespace Nokia.ProductApi
         public IProductDetectionInformation ProductDetectionInformation
         {
             get { return new ProductDetectionInformation(this.connectionId); }
+        }
+
+        public ISoftwareUpdate SoftwareUpdate
+        {
+            get { return this; }
+        }
+
+        public void Flash(string packageFilePath)
+        {
+            // Fails, as the COM library does, when the product is not there.
+            new ProductDetectionInformation(this.connectionId).ReadPhone();
+            StandInPhone.Phone.Flash(packageFilePath);
         }
     }
 }
@@ -164,7 +188,7 @@ namespace Nokia.ProductApi.ProductInformation
             }
         }
 
-        private PhoneDescription ReadPhone()
+        internal PhoneDescription ReadPhone()
         {
             PhoneDescription phone = Phone.Read();
             if (phone == null || this.connectionId == null || phone.ConnectionId != this.connectionId)

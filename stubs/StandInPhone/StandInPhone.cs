@@ -183,6 +183,31 @@ namespace StandInPhone
         {
             Write("SoftwareVersion", softwareVersion);
         }
+
+        /// <summary>
+        /// Writes a software package to the phone, as a flashing does: the phone then reports the
+        /// package's software version. A package is a text file of Name=Value lines like the phone
+        /// file; its SoftwareVersion line names the version it holds.
+        /// </summary>
+        public static void Flash(string packageFilePath)
+        {
+            string softwareVersion = null;
+            foreach (string line in File.ReadAllLines(packageFilePath))
+            {
+                string text = line.Trim();
+                if (text.StartsWith("SoftwareVersion=", StringComparison.OrdinalIgnoreCase))
+                {
+                    softwareVersion = text.Substring("SoftwareVersion=".Length).Trim();
+                }
+            }
+
+            if (string.IsNullOrEmpty(softwareVersion))
+            {
+                throw new InvalidDataException("The package '" + packageFilePath + "' holds no software version.");
+            }
+
+            SetSoftwareVersion(softwareVersion);
+        }
     }
 
     /// <summary>

@@ -1,0 +1,22 @@
+using Nokia.CareSuite.Connectivity;
+
+namespace Nokia.CareSuite.MultiTools.Primitives
+{
+    /// <summary>
+    /// A product adaptation: the device library that works with the phones it supports.
+    /// </summary>
+    public interface IProductAdaptation
+    {
+        /// <summary>
+        /// Gets the name of the product adaptation, e.g. "PAPI".
+        /// </summary>
+        string ProductAdaptationName { get; }
+
+        /// <summary>
+        /// Tells whether the adaptation supports the phone on a connection.
+        /// </summary>
+        /// <param name="connection">The connection.</param>
+        /// <returns>True when supported.</returns>
+        bool IsSupported(IConnection connection);
+    }
+}
