@@ -45,10 +45,9 @@ namespace Nokia.ApplicationService
                 mainService.WaitForShutdown();
             }
 
-            // Lets the reply to the last Release reach its client before the channel closes.
-            Thread.Sleep(200);
-            RemotingServices.Disconnect(mainService);
-            ChannelServices.UnregisterChannel(channel);
+            // Lets the reply to the last Release reach its client; the client waits 1 s for the
+            // exit before it kills the program.
+            Thread.Sleep(100);
             return 0;
         }
     }
