@@ -13,7 +13,8 @@ namespace Tests
     /// <summary>
     /// One client program run against the Nokia.ApplicationService.exe stand-in, in a process of
     /// its own: HOME (so the HKCU port value) in a folder of the test's own and ProgramFiles(x86)
-    /// at the stand-in's build output. The client's lines are what the tests look at.
+    /// at the stand-in's build output. (Mono takes HOME once per process, and a process can open
+    /// the client's callback channel only once.) The client's lines are what the tests look at.
     /// </summary>
     public sealed class ApplicationServiceClientRun : IDisposable
     {
