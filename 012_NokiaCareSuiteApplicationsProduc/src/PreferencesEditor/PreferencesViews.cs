@@ -30,7 +30,7 @@ namespace Nokia.CareSuite.PlugIns.PreferencesEditor
         {
             this.Accessor = preferences.GetApplicationPreferenceAccessor();
             this.ItemName = itemName;
-            this.table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true, Padding = new Padding(8) };
+            this.table = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 2, Padding = new Padding(8) };
             this.table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             this.table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             this.Controls.Add(this.table);
