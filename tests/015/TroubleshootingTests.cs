@@ -239,6 +239,7 @@ namespace Tests
             public string[] Applications;
             public string Location, FileList, ShownLocation, Clipboard;
             public bool Closed;
+            private bool busy;
 
             public string SelectedApplication { get; set; }
 
@@ -251,14 +252,21 @@ namespace Tests
             public void SetBusyState(bool busyState, bool includeCopyToClipBoard)
             {
                 BusyStates.Add(busyState + " " + includeCopyToClipBoard);
-                if (!busyState)
+                busy = busyState;
+            }
+
+            public void SetLocation(string location) { Location = location; }
+
+            public void SetFileList(string fileList)
+            {
+                // The presenter shows the result last, after leaving the busy state.
+                FileList = fileList;
+                if (!busy)
                 {
                     Done.Set();
                 }
             }
 
-            public void SetLocation(string location) { Location = location; }
-            public void SetFileList(string fileList) { FileList = fileList; }
             public void ShowLocation(string location) { ShownLocation = location; }
             public void CopyToClipboard(string text) { Clipboard = text; }
             public void Close() { Closed = true; }
