@@ -24,9 +24,9 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
             // The width the list gives its rows, set first so the right-anchored link keeps its place.
             this.Size = new Size(590, 54);
 
-            this.nameLabel = new Label { Text = applicationInfo.FriendlyName, Font = new Font(this.Font, FontStyle.Bold), AutoSize = true, Location = new Point(8, 8) };
-            this.credentialLabel = new Label { AutoSize = true, Location = new Point(8, 30) };
-            this.signOutLinkLabel = new LinkLabel { Text = "Sign out", AutoSize = true, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(500, 30), TabStop = false };
+            this.nameLabel = new Label { Name = "nameLabel", Text = applicationInfo.FriendlyName, Font = new Font(this.Font, FontStyle.Bold), AutoSize = true, Location = new Point(8, 8) };
+            this.credentialLabel = new Label { Name = "credentialLabel", AutoSize = true, Location = new Point(8, 30) };
+            this.signOutLinkLabel = new LinkLabel { Name = "signOutLinkLabel", Text = "Sign out", AutoSize = true, Anchor = AnchorStyles.Top | AnchorStyles.Right, Location = new Point(500, 30), TabStop = false };
             this.signOutLinkLabel.LinkClicked += this.HandleSignOutLinkClicked;
 
             this.Dock = DockStyle.Top;

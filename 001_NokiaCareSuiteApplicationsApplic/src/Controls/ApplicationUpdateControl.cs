@@ -57,13 +57,13 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
             // The width the list gives its rows, set first so the right-anchored controls keep their place.
             this.Size = new Size(590, 86);
 
-            this.nameLabel = new Label { Text = applicationUpdateInfo.ApplicationInfo.FriendlyName + " " + applicationUpdateInfo.ApplicationInfo.Version, Font = new Font(this.Font, FontStyle.Bold), AutoSize = true, Location = new Point(8, 8) };
-            this.statusLabel = new Label { AutoSize = true, Location = new Point(8, 30) };
-            this.progressBar = new ProgressBar { Location = new Point(180, 28), Size = new Size(150, 16), Visible = false };
-            this.messageLabel = new Label { AutoSize = false, Location = new Point(8, 52), Size = new Size(470, 30), ForeColor = Color.DarkRed };
-            this.commandButton = new Button { Location = new Point(340, 24), Size = new Size(140, 24), Anchor = AnchorStyles.Top | AnchorStyles.Right, UseVisualStyleBackColor = true };
+            this.nameLabel = new Label { Name = "nameLabel", Text = applicationUpdateInfo.ApplicationInfo.FriendlyName + " " + applicationUpdateInfo.ApplicationInfo.Version, Font = new Font(this.Font, FontStyle.Bold), AutoSize = true, Location = new Point(8, 8) };
+            this.statusLabel = new Label { Name = "statusLabel", AutoSize = true, Location = new Point(8, 30) };
+            this.progressBar = new ProgressBar { Name = "progressBar", Location = new Point(180, 28), Size = new Size(150, 16), Visible = false };
+            this.messageLabel = new Label { Name = "messageLabel", AutoSize = false, Location = new Point(8, 52), Size = new Size(470, 30), ForeColor = Color.DarkRed };
+            this.commandButton = new Button { Name = "commandButton", Location = new Point(340, 24), Size = new Size(140, 24), Anchor = AnchorStyles.Top | AnchorStyles.Right, UseVisualStyleBackColor = true };
             this.commandButton.Click += this.HandleCommandButtonClick;
-            this.signOutLinkLabel = new LinkLabel { Text = "Sign out", AutoSize = true, Location = new Point(490, 28), Anchor = AnchorStyles.Top | AnchorStyles.Right };
+            this.signOutLinkLabel = new LinkLabel { Name = "signOutLinkLabel", Text = "Sign out", AutoSize = true, Location = new Point(490, 28), Anchor = AnchorStyles.Top | AnchorStyles.Right };
             this.signOutLinkLabel.LinkClicked += this.HandleSignOutLinkClicked;
 
             this.Dock = DockStyle.Top;
@@ -83,14 +83,6 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
         /// Gets the current application updates.
         /// </summary>
         public ApplicationUpdateInfo ApplicationUpdateInfo { get; private set; }
-
-        /// <summary>
-        /// Gets the command the row's button offers; None when the button is hidden.
-        /// </summary>
-        public UpdateCommand OfferedCommand
-        {
-            get { return this.offeredCommand; }
-        }
 
         /// <summary>
         /// Shows the status, the progress while downloading or installing, the message or the

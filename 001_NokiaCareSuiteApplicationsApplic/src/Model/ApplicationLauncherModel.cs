@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading.Tasks;
 using Nokia.Api.Credentials;
 using Nokia.CareSuite.Applications.ApplicationLauncher.Application;
 using Nokia.CareSuite.Applications.ApplicationLauncher.InfoService;
@@ -19,11 +20,6 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Model
     /// </summary>
     public sealed class ApplicationLauncherModel : IApplicationLauncherModel
     {
-        /// <summary>
-        /// An installer's exit code that means the installation succeeded but needs a restart.
-        /// </summary>
-        public const int RestartRequiredExitCode = 3010;
-
         private const string UpdateCredentialSuffix = "_Update";
 
         private readonly IApplicationInfoService applicationInfoService;
@@ -243,25 +239,30 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Model
                     WorkingDirectory = updateInfo.InstallationExecutableFolder,
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
+                    RedirectStandardError = true,
                     CreateNoWindow = true,
                 };
                 string output;
+                string warnings;
                 int exitCode;
                 using (Process installer = Process.Start(startInfo))
                 {
+                    Task<string> errorOutput = installer.StandardError.ReadToEndAsync();
                     output = installer.StandardOutput.ReadToEnd().Trim();
                     installer.WaitForExit();
+                    warnings = errorOutput.Result.Trim();
                     exitCode = installer.ExitCode;
                 }
 
-                if (exitCode == 0 || exitCode == RestartRequiredExitCode)
+                // An installer that succeeds but writes to its error output has warnings to show.
+                if (exitCode == 0)
                 {
                     updateInfo.UpdateStatus = UpdateStatus.InstallCompleted;
                     this.OnInstallationProgressChanged(new InstallationProgressEventArgs(
                         updateInfo.ApplicationId,
                         applicationInfo.AppKey,
-                        exitCode == 0 ? InstallationProgressType.Info : InstallationProgressType.Warning,
-                        exitCode == 0 ? output : Resources.Installation_RestartRequired,
+                        warnings.Length == 0 ? InstallationProgressType.Info : InstallationProgressType.Warning,
+                        warnings.Length == 0 ? output : warnings,
                         100,
                         true));
                 }

@@ -160,15 +160,6 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The update was installed. Restart the computer to complete the installation..
-        /// </summary>
-        internal static string Installation_RestartRequired {
-            get {
-                return ResourceManager.GetString("Installation_RestartRequired", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to The installer ended with exit code {0}. {1}.
         /// </summary>
         internal static string Installation_FailedExitCode {
