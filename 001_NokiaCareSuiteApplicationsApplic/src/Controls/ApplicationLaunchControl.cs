@@ -32,6 +32,10 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
             this.Dock = DockStyle.Top;
             this.BackColor = SystemColors.Window;
             this.BorderStyle = BorderStyle.FixedSingle;
+
+            // The row itself takes the focus, so the Enter key starts its application.
+            this.SetStyle(ControlStyles.Selectable, true);
+            this.TabStop = true;
             this.Controls.Add(this.nameLabel);
             this.Controls.Add(this.credentialLabel);
             this.Controls.Add(this.signOutLinkLabel);
@@ -76,6 +80,18 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
 
             this.nameLabel.Text = this.ApplicationInfo.FriendlyName;
             this.Refresh();
+        }
+
+        protected override void OnEnter(EventArgs e)
+        {
+            this.BackColor = SystemColors.GradientInactiveCaption;
+            base.OnEnter(e);
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            this.BackColor = SystemColors.Window;
+            base.OnLeave(e);
         }
 
         private void HandleSignOutLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

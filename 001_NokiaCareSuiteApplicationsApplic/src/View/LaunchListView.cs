@@ -36,6 +36,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.View
             {
                 var row = new ApplicationLaunchControl(applicationInfo);
                 var binder = new EventBinder(row);
+                binder.AddEvent("MouseDown", new MouseEventHandler((sender, e) => row.Select()));
                 binder.AddEvent("MouseEnter", new EventHandler((sender, e) => this.OnListViewEventOccurred(ListViewEventType.MouseEnter, applicationInfo)));
                 binder.AddEvent("MouseLeave", new EventHandler((sender, e) => this.OnListViewEventOccurred(ListViewEventType.MouseLeave, applicationInfo)));
                 binder.AddEvent("Enter", new EventHandler((sender, e) => this.OnListViewEventOccurred(ListViewEventType.Enter, applicationInfo)));
