@@ -1,8 +1,8 @@
 namespace Nokia.CareSuite.FiRe
 {
     using System;
-    using System.Net;
     using Nokia.Api.Credentials;
+    using Nokia.CareSuite.Applications.ApplicationLauncher.Application;
     using Nokia.CareSuite.Net.SelectedProxy;
     using Nokia.FiRe.Repository;
 
@@ -80,30 +80,15 @@ namespace Nokia.CareSuite.FiRe
                 return null;
             }
 
+            ProxyHelper proxyHelper = new ProxyHelper(new SelectedProxy { Proxy = this.Proxy });
+
             return new ServerAccessProperties
             {
                 ServerConfiguration = credential.ServerConfiguration,
                 UserName = credential.UserName,
                 Password = credential.Password,
-                Proxy = GetWebProxy(this.Proxy),
+                Proxy = proxyHelper.GetWebProxy(proxyHelper.SelectedProxy.Proxy),
             };
-        }
-
-        private static IWebProxy GetWebProxy(IProxy proxy)
-        {
-            ManualProxy manualProxy = proxy as ManualProxy;
-            if (manualProxy != null)
-            {
-                WebProxy webProxy = new WebProxy(manualProxy.Address, manualProxy.Port);
-                if (!string.IsNullOrEmpty(manualProxy.UserName))
-                {
-                    webProxy.Credentials = new NetworkCredential(manualProxy.UserName, manualProxy.Password);
-                }
-
-                return webProxy;
-            }
-
-            return proxy == Proxies.None ? new WebProxy() : WebRequest.GetSystemWebProxy();
         }
     }
 }
