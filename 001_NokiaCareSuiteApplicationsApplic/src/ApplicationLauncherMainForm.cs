@@ -86,7 +86,6 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher
                     FlatStyle = FlatStyle.Flat,
                     BackColor = SystemColors.Control,
                 };
-                button.FlatAppearance.CheckedBackColor = SystemColors.Window;
                 button.Click += (sender, e) => this.SelectFeature(name);
                 this.featureButtons.Add(name, button);
                 this.featurePanel.Controls.Add(button);
@@ -107,6 +106,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher
             foreach (KeyValuePair<string, CheckBox> featureButton in this.featureButtons)
             {
                 featureButton.Value.Checked = featureButton.Key == featureName;
+                featureButton.Value.BackColor = featureButton.Key == featureName ? SystemColors.Window : SystemColors.Control;
                 this.featureViews[featureButton.Key].Visible = featureButton.Key == featureName;
             }
         }
