@@ -54,7 +54,6 @@ namespace Nokia.CareSuite.PlugIns.PreferencesEditor
             this.model.CanSavePreferences = false;
             this.DisableApplyButton();
             this.model.PreferencesChanged += this.HandlePreferencesChanged;
-            this.FormClosed += this.HandleFormClosed;
         }
 
         /// <summary>
@@ -73,20 +72,28 @@ namespace Nokia.CareSuite.PlugIns.PreferencesEditor
             this.applyButton.Enabled = false;
         }
 
+        /// <summary>
+        /// Releases the dialog. The tabs belong to the model and are shown again next time, so
+        /// they are taken out before the dialog disposes its controls.
+        /// </summary>
+        /// <param name="disposing">True when called from Dispose.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.model.PreferencesChanged -= this.HandlePreferencesChanged;
+                foreach (IPreferencesEditorItem item in this.model.GetPreferencesTabs())
+                {
+                    ((Control)item).Parent = null;
+                }
+            }
+
+            base.Dispose(disposing);
+        }
+
         private void HandlePreferencesChanged(object sender, EventArgs e)
         {
             this.EnableApplyButton();
-        }
-
-        private void HandleFormClosed(object sender, FormClosedEventArgs e)
-        {
-            // The tabs belong to the model and are shown again next time, so they are taken out
-            // before the dialog disposes its controls.
-            this.model.PreferencesChanged -= this.HandlePreferencesChanged;
-            foreach (IPreferencesEditorItem item in this.model.GetPreferencesTabs())
-            {
-                ((Control)item).Parent = null;
-            }
         }
 
         private void Save(DialogResult dialogResult)
