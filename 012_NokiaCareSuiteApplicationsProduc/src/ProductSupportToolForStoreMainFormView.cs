@@ -175,7 +175,9 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
 
         private void InvokeOnUiThread(MethodInvoker method)
         {
-            if (this.IsDisposed)
+            // Connection events come from other threads and may still arrive while the window
+            // closes; they are dropped once it has no handle.
+            if (this.IsDisposed || !this.IsHandleCreated)
             {
                 return;
             }
