@@ -71,7 +71,7 @@ namespace Nokia.CareSuite.Tests.ProductSupportToolForStore
             get
             {
                 string directory = Path.GetDirectoryName(typeof(ProgramRun).Assembly.Location);
-                while (!File.Exists(Path.Combine(directory, "Suite.sln")))
+                while (!File.Exists(Path.Combine(directory, "Suite.slnx")))
                 {
                     directory = Path.GetDirectoryName(directory);
                 }
