@@ -21,11 +21,6 @@ namespace Nokia.NtaBlockLibrary
             Points = new List<TdScdmaRXPoint>();
         }
 
-        protected TdScdmaSubBlockPoints(List<TdScdmaRXPoint> points)
-        {
-            Points = points;
-        }
-
         #endregion
 
         #region Private data
