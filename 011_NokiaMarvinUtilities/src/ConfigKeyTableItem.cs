@@ -22,16 +22,6 @@ namespace Nokia.Marvin.Utilities
         {
         }
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ConfigKeyTableItem" /> class.
-        /// </summary>
-        /// <param name="configKey">The configuration key.</param>
-        public ConfigKeyTableItem(string configKey)
-            : this()
-        {
-            this.ConfigKey = configKey;
-        }
-
         #endregion
 
         #region public properties

@@ -11,7 +11,6 @@ namespace Nokia.Marvin.Utilities
         private IContainer components = null;
         private Label lblProfileName;
         private TextBox tbProfileName;
-        private Button btnBrowse;
         private Label lblConfiguration;
         private GroupBox gbParts;
         private CheckBox cbDrivers;
@@ -52,7 +51,6 @@ namespace Nokia.Marvin.Utilities
         {
             this.lblProfileName = new System.Windows.Forms.Label();
             this.tbProfileName = new System.Windows.Forms.TextBox();
-            this.btnBrowse = new System.Windows.Forms.Button();
             this.lblConfiguration = new System.Windows.Forms.Label();
             this.gbParts = new System.Windows.Forms.GroupBox();
             this.cbDrivers = new System.Windows.Forms.CheckBox();
@@ -82,18 +80,8 @@ namespace Nokia.Marvin.Utilities
             //
             this.tbProfileName.Location = new System.Drawing.Point(90, 12);
             this.tbProfileName.Name = "tbProfileName";
-            this.tbProfileName.Size = new System.Drawing.Size(270, 20);
+            this.tbProfileName.Size = new System.Drawing.Size(306, 20);
             this.tbProfileName.TabIndex = 1;
-            //
-            // btnBrowse
-            //
-            this.btnBrowse.UseVisualStyleBackColor = true;
-            this.btnBrowse.Click += new System.EventHandler(this.btnBrowse_Click);
-            this.btnBrowse.Location = new System.Drawing.Point(366, 10);
-            this.btnBrowse.Name = "btnBrowse";
-            this.btnBrowse.Size = new System.Drawing.Size(30, 23);
-            this.btnBrowse.TabIndex = 2;
-            this.btnBrowse.Text = "...";
             //
             // lblConfiguration
             //
@@ -248,7 +236,6 @@ namespace Nokia.Marvin.Utilities
             this.Controls.Add(this.lblStatus);
             this.Controls.Add(this.gbParts);
             this.Controls.Add(this.lblConfiguration);
-            this.Controls.Add(this.btnBrowse);
             this.Controls.Add(this.tbProfileName);
             this.Controls.Add(this.lblProfileName);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;

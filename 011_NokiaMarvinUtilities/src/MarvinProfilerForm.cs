@@ -53,19 +53,6 @@ namespace Nokia.Marvin.Utilities
 
         #region Event Method
 
-        private void btnBrowse_Click(object sender, EventArgs e)
-        {
-            using (SaveFileDialog fileBrowser = new SaveFileDialog())
-            {
-                fileBrowser.Filter = "Profile Files (*.OflPro)|*.OflPro";
-                fileBrowser.FileName = this.tbProfileName.Text;
-                if (fileBrowser.ShowDialog(this) == DialogResult.OK)
-                {
-                    this.tbProfileName.Text = fileBrowser.FileName;
-                }
-            }
-        }
-
         private void btnCreate_Click(object sender, EventArgs e)
         {
             // A profiler serves one CompressProfile call only, so each run gets a new one.

@@ -57,15 +57,15 @@ namespace Tests.Marvin
         [Fact]
         public void ConfigKeyTableKeepsKeysUniqueButLetsEmptyKeysRepeat()
         {
-            var table = new ConfigKeyTable { new ConfigKeyTableItem("Station.Id"), new ConfigKeyTableItem("Station.Port") };
+            var table = new ConfigKeyTable { new ConfigKeyTableItem { ConfigKey = "Station.Id" }, new ConfigKeyTableItem { ConfigKey = "Station.Port" } };
 
-            Assert.Throws<InvalidOperationException>(() => table.Add(new ConfigKeyTableItem("Station.Id")));
-            Assert.Throws<InvalidOperationException>(() => table[1] = new ConfigKeyTableItem("Station.Id"));
-            table[1] = new ConfigKeyTableItem("Station.Port");
-            table.Add(new ConfigKeyTableItem(string.Empty));
-            table.Add(new ConfigKeyTableItem(string.Empty));
-            table.Add(new ConfigKeyTableItem(null));
-            table.Add(new ConfigKeyTableItem(null));
+            Assert.Throws<InvalidOperationException>(() => table.Add(new ConfigKeyTableItem { ConfigKey = "Station.Id" }));
+            Assert.Throws<InvalidOperationException>(() => table[1] = new ConfigKeyTableItem { ConfigKey = "Station.Id" });
+            table[1] = new ConfigKeyTableItem { ConfigKey = "Station.Port" };
+            table.Add(new ConfigKeyTableItem { ConfigKey = string.Empty });
+            table.Add(new ConfigKeyTableItem { ConfigKey = string.Empty });
+            table.Add(new ConfigKeyTableItem { ConfigKey = null });
+            table.Add(new ConfigKeyTableItem { ConfigKey = null });
             Assert.Equal(6, table.Count);
         }
     }
