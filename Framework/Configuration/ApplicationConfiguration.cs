@@ -12,11 +12,6 @@ namespace Nokia.CareSuite.Configuration.ApplicationConfiguration
         /// Gets the application.
         /// </summary>
         IApplicationInfo ApplicationInfo { get; }
-
-        /// <summary>
-        /// Gets the properties the application has set; null until set.
-        /// </summary>
-        ApplicationConfigurationProperties Properties { get; }
     }
 
     /// <summary>
@@ -41,7 +36,9 @@ namespace Nokia.CareSuite.Configuration.ApplicationConfiguration
         /// <inheritdoc />
         public IApplicationInfo ApplicationInfo { get; private set; }
 
-        /// <inheritdoc />
+        /// <summary>
+        /// Gets the properties the application has set; null until set.
+        /// </summary>
         public ApplicationConfigurationProperties Properties { get; private set; }
 
         /// <summary>

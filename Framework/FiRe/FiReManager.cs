@@ -12,16 +12,6 @@ namespace Nokia.CareSuite.FiRe
     public interface IFiReManager
     {
         /// <summary>
-        /// Gets the signed-in credential; null before sign-in.
-        /// </summary>
-        UserCredential Credential { get; }
-
-        /// <summary>
-        /// Gets the proxy the server is reached through.
-        /// </summary>
-        IProxy Proxy { get; }
-
-        /// <summary>
         /// Sets the signed-in credential.
         /// </summary>
         /// <param name="credential">The credential.</param>
@@ -53,10 +43,14 @@ namespace Nokia.CareSuite.FiRe
             this.Proxy = Proxies.System;
         }
 
-        /// <inheritdoc />
+        /// <summary>
+        /// Gets the signed-in credential; null before sign-in.
+        /// </summary>
         public UserCredential Credential { get; private set; }
 
-        /// <inheritdoc />
+        /// <summary>
+        /// Gets the proxy the server is reached through.
+        /// </summary>
         public IProxy Proxy { get; private set; }
 
         /// <inheritdoc />

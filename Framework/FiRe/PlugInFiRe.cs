@@ -22,17 +22,11 @@ namespace Nokia.CareSuite.PlugIns.FiRe
             }
 
             this.FiReManager = fiReManager;
-            this.FiReConverter = fiReConverter;
         }
 
         /// <summary>
         /// Gets how the server is reached.
         /// </summary>
         public IFiReManager FiReManager { get; private set; }
-
-        /// <summary>
-        /// Gets the converter of the repository's objects.
-        /// </summary>
-        public FiReConverter FiReConverter { get; private set; }
     }
 }

@@ -100,7 +100,7 @@ namespace Nokia.CareSuite.Net
             EventHandler<ApplicationNetworkModeChangedEventArgs> changedHandler = this.CurrentModeChanged;
             if (changedHandler != null)
             {
-                changedHandler(this, new ApplicationNetworkModeChangedEventArgs(this.GetCurrentMode()));
+                changedHandler(this, new ApplicationNetworkModeChangedEventArgs());
             }
         }
     }
@@ -126,23 +126,10 @@ namespace Nokia.CareSuite.Net
     }
 
     /// <summary>
-    /// Carries the mode the application has changed to.
+    /// Tells that the application has changed its network mode.
     /// </summary>
     public class ApplicationNetworkModeChangedEventArgs : EventArgs
     {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ApplicationNetworkModeChangedEventArgs"/> class.
-        /// </summary>
-        /// <param name="currentMode">The new mode.</param>
-        public ApplicationNetworkModeChangedEventArgs(ApplicationNetworkModeInfo currentMode)
-        {
-            this.CurrentMode = currentMode;
-        }
-
-        /// <summary>
-        /// Gets the new mode.
-        /// </summary>
-        public ApplicationNetworkModeInfo CurrentMode { get; private set; }
     }
 
     /// <summary>

@@ -23,8 +23,6 @@ namespace FuseLib
     /// </summary>
     public interface DtlConnection
     {
-        bool IsAttached { get; }
-
         void Attach(ConnectionIdentifier connectionIdentifier);
 
         void Detach();
@@ -104,13 +102,6 @@ namespace FuseLib
 
         private sealed class StandInDtlConnection : DtlConnection
         {
-            private ConnectionIdentifier attached;
-
-            public bool IsAttached
-            {
-                get { return this.attached != null; }
-            }
-
             public void Attach(ConnectionIdentifier connectionIdentifier)
             {
                 PhoneDescription phone = Phone.Read();
@@ -118,13 +109,10 @@ namespace FuseLib
                 {
                     throw new InvalidOperationException("No endpoint with this connection id.");
                 }
-
-                this.attached = connectionIdentifier;
             }
 
             public void Detach()
             {
-                this.attached = null;
             }
         }
 

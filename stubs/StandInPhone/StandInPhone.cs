@@ -146,7 +146,7 @@ namespace StandInPhone
         /// Writes one value into the phone file (e.g. SoftwareVersion after an update). Does nothing
         /// when no phone is connected.
         /// </summary>
-        public static void Write(string name, string value)
+        private static void Write(string name, string value)
         {
             string path = FilePath;
             if (path == null)
@@ -177,14 +177,6 @@ namespace StandInPhone
         }
 
         /// <summary>
-        /// Sets the software version of the phone, as a flashing would.
-        /// </summary>
-        public static void SetSoftwareVersion(string softwareVersion)
-        {
-            Write("SoftwareVersion", softwareVersion);
-        }
-
-        /// <summary>
         /// Writes a software package to the phone, as a flashing does: the phone then reports the
         /// package's software version. A package is a text file of Name=Value lines like the phone
         /// file; its SoftwareVersion line names the version it holds.
@@ -206,7 +198,7 @@ namespace StandInPhone
                 throw new InvalidDataException("The package '" + packageFilePath + "' holds no software version.");
             }
 
-            SetSoftwareVersion(softwareVersion);
+            Write("SoftwareVersion", softwareVersion);
         }
     }
 
