@@ -2,7 +2,6 @@
 // (Nokia.Enterprise.Repository.InstallationPackets): one installation packet of the repository.
 namespace Nokia.Enterprise.Repository.InstallationPackets
 {
-    using System;
     using System.Collections.ObjectModel;
 
     /// <summary>
@@ -11,19 +10,13 @@ namespace Nokia.Enterprise.Repository.InstallationPackets
     /// </summary>
     public class InstallationPacket
     {
-        public InstallationPacket(int applicationId, Version version, string location, string installerFileName, ReadOnlyCollection<string> files, long size)
+        public InstallationPacket(string location, string installerFileName, ReadOnlyCollection<string> files, long size)
         {
-            this.ApplicationId = applicationId;
-            this.Version = version;
             this.Location = location;
             this.InstallerFileName = installerFileName;
             this.Files = files;
             this.Size = size;
         }
-
-        public int ApplicationId { get; private set; }
-
-        public Version Version { get; private set; }
 
         /// <summary>
         /// Gets the folder of the packet in the repository.

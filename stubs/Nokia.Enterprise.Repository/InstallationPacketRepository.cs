@@ -22,7 +22,7 @@ namespace Nokia.Enterprise.Repository
     /// </summary>
     public class InstallationPacketRepository
     {
-        public const string PacketDescriptionFileName = "packet.xml";
+        private const string PacketDescriptionFileName = "packet.xml";
 
         /// <summary>
         /// The bytes sent per block; the stand-in server sends BlocksPerSecond blocks a second.
@@ -81,7 +81,7 @@ namespace Nokia.Enterprise.Repository
                 : comparison < 0 ? VersionComparisonResult.OlderVersionAvailable
                 : VersionComparisonResult.SameVersion;
 
-            return ReadPacket(applicationId, latestVersion, latestFolder);
+            return ReadPacket(latestFolder);
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace Nokia.Enterprise.Repository
             this.cancelRequested = true;
         }
 
-        private static InstallationPacket ReadPacket(int applicationId, Version version, string folder)
+        private static InstallationPacket ReadPacket(string folder)
         {
             string descriptionFile = Path.Combine(folder, PacketDescriptionFileName);
             string installer = File.Exists(descriptionFile) ? (string)XDocument.Load(descriptionFile).Root.Attribute("installer") : null;
@@ -159,7 +159,7 @@ namespace Nokia.Enterprise.Repository
                 .OrderBy(name => name, StringComparer.Ordinal)
                 .ToList();
             long size = files.Sum(name => new FileInfo(Path.Combine(folder, name)).Length);
-            return new InstallationPacket(applicationId, version, folder, installer, files.AsReadOnly(), size);
+            return new InstallationPacket(folder, installer, files.AsReadOnly(), size);
         }
 
         private string GetRepositoryFolder()

@@ -19,7 +19,7 @@ namespace Nokia.FiRe.Authentication
     /// </summary>
     public class AuthenticationClient
     {
-        public const string AccountsFileVariable = "FIRE_ACCOUNTS";
+        private const string AccountsFileVariable = "FIRE_ACCOUNTS";
 
         private readonly ServerAccessProperties serverAccessProperties;
 

@@ -14,13 +14,12 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
         /// <param name="verificationSucceded">Whether the credential was accepted.</param>
         /// <param name="errorMessage">The message to show when it was not.</param>
         /// <param name="credential">The credential that was verified.</param>
-        /// <param name="authenticationData">What the sign-in service answered; null on failure.</param>
+        /// <param name="authenticationData">What the sign-in service answered; null on failure. Not kept: no caller reads it.</param>
         public VerifyCredentialCompletedEventArgs(bool verificationSucceded, string errorMessage, Nokia.Api.Credentials.UserCredential credential, AuthenticationData authenticationData)
         {
             this.VerificationSucceded = verificationSucceded;
             this.ErrorMessage = errorMessage;
             this.Credential = credential;
-            this.AuthenticationData = authenticationData;
         }
 
         /// <summary>
@@ -37,10 +36,5 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
         /// Gets the credential that was verified.
         /// </summary>
         public Nokia.Api.Credentials.UserCredential Credential { get; private set; }
-
-        /// <summary>
-        /// Gets what the sign-in service answered; null when verification failed.
-        /// </summary>
-        public AuthenticationData AuthenticationData { get; private set; }
     }
 }
