@@ -40,11 +40,6 @@ namespace Nokia.Draco
         /// <param name="connection">The connection.</param>
         protected DracoComponent(Connectivity.IDracoConnection connection)
         {
-            if (connection == null)
-            {
-                throw new ArgumentNullException("connection");
-            }
-
             this.connection = connection;
         }
 
@@ -247,7 +242,7 @@ namespace Nokia.Draco.ProductInformation
         /// <summary>Reads the product code.</summary>
         string ReadProductCode();
 
-        /// <summary>Reads the MCU software version (lines: version, date, type).</summary>
+        /// <summary>Reads the MCU software version.</summary>
         string ReadMcuswVersion();
 
         /// <summary>Reads the IMEI.</summary>
@@ -288,7 +283,7 @@ namespace Nokia.Draco.ProductInformation
 
             public string ReadMcuswVersion()
             {
-                return this.ReadInitializedPhone().SoftwareVersion + "\n" + this.ReadInitializedPhone().ProductType;
+                return this.ReadInitializedPhone().SoftwareVersion;
             }
 
             public string ReadImei()

@@ -17,11 +17,7 @@ namespace Nokia.ProductApi
         /// <param name="installationPath">The folder the API is installed in (may be null).</param>
         public ProductApiClass(string installationPath)
         {
-            this.InstallationPath = installationPath;
         }
-
-        /// <summary>Gets the folder the API is installed in.</summary>
-        public string InstallationPath { get; private set; }
 
         /// <summary>
         /// Gets the product on a connection.

@@ -31,7 +31,6 @@ namespace Nokia.RD.PlugIn.Attributes
             this.Name = name;
             this.ResourceType = resourceType;
             this.DisplayNameResourceKey = displayNameResourceKey;
-            this.IconResourceKey = iconResourceKey;
         }
 
         /// <summary>Gets the feature name.</summary>
@@ -42,8 +41,5 @@ namespace Nokia.RD.PlugIn.Attributes
 
         /// <summary>Gets the resource key of the display name.</summary>
         public string DisplayNameResourceKey { get; private set; }
-
-        /// <summary>Gets the resource key of the icon.</summary>
-        public string IconResourceKey { get; private set; }
     }
 }

@@ -75,7 +75,6 @@ namespace Nokia.CareSuite.PlugIns.FeatureHost
         #region Fields
 
         private readonly ApplicationConfiguration applicationConfiguration;
-        private readonly ProductSupportConfigurationReader productSupportConfigurationReader;
         private readonly FeatureSupportConfigurationReader featureSupportConfigurationReader;
         private readonly ISelectedProduct selectedProduct;
         private readonly ISelectedConnection selectedConnection;
@@ -104,7 +103,6 @@ namespace Nokia.CareSuite.PlugIns.FeatureHost
             ISelectedConnection selectedConnection)
         {
             this.applicationConfiguration = applicationConfiguration;
-            this.productSupportConfigurationReader = productSupportConfigurationReader;
             this.featureSupportConfigurationReader = featureSupportConfigurationReader;
             this.selectedProduct = selectedProduct;
             this.selectedConnection = selectedConnection;
@@ -152,17 +150,6 @@ namespace Nokia.CareSuite.PlugIns.FeatureHost
             FeatureAttribute feature = (FeatureAttribute)Attribute.GetCustomAttribute(implementingType, typeof(FeatureAttribute));
             string displayName = feature == null ? null : ReadResource(feature.ResourceType, feature.DisplayNameResourceKey) as string;
             return displayName ?? GetFeatureName(implementingType);
-        }
-
-        /// <summary>
-        /// Gets the icon of a feature from the resources its [Feature] names.
-        /// </summary>
-        /// <param name="implementingType">The class implementing the feature.</param>
-        /// <returns>The icon or image; null when there is none.</returns>
-        public static object GetFeatureIcon(Type implementingType)
-        {
-            FeatureAttribute feature = (FeatureAttribute)Attribute.GetCustomAttribute(implementingType, typeof(FeatureAttribute));
-            return feature == null ? null : ReadResource(feature.ResourceType, feature.IconResourceKey);
         }
 
         /// <summary>

@@ -19,11 +19,6 @@ namespace Nokia.CareSuite.PlugIns.FeatureHost
         /// <param name="catalog">The catalog of the module's features.</param>
         public FeatureHostModule(CompositionFeatureCatalog catalog)
         {
-            if (catalog == null)
-            {
-                throw new ArgumentNullException("catalog");
-            }
-
             this.catalog = catalog;
             this.Features = new ReadOnlyCollection<Lazy<object, IFeatureMetadata>>(new Lazy<object, IFeatureMetadata>[0]);
         }

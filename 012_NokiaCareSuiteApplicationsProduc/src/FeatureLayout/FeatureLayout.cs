@@ -57,7 +57,6 @@ namespace Nokia.CareSuite.PlugIns.FeatureLayout
 
         private readonly FeatureHostModule featureHostModule;
         private readonly ISelectedProduct selectedProduct;
-        private readonly ApplicationConfiguration applicationConfiguration;
         private readonly ReadOnlyCollection<FeatureLayoutGroupConfiguration> configuration;
 
         #endregion
@@ -79,7 +78,6 @@ namespace Nokia.CareSuite.PlugIns.FeatureLayout
         {
             this.featureHostModule = featureHostModule;
             this.selectedProduct = selectedProduct;
-            this.applicationConfiguration = applicationConfiguration;
             this.configuration = featureLayoutConfigurationReader.Read(
                 Path.Combine(applicationConfiguration.ApplicationInfo.ApplicationAssemblyDirectoryPath, FeatureLayoutFileName));
             this.selectedProduct.ProductTypeChanged += (sender, e) => this.OnLayoutChanged();

@@ -129,8 +129,7 @@ namespace Nokia.CareSuite.PlugIns.CrashFilesUpload
         /// Sends the crash files saved for a device.
         /// </summary>
         /// <param name="deviceInfo">The device's subfolder of the crash file folder.</param>
-        /// <returns>The number of files sent.</returns>
-        public int Upload(string deviceInfo)
+        public void Upload(string deviceInfo)
         {
             IPreferencesAccessor accessor = this.preferences.GetApplicationPreferenceAccessor();
             string folder = Path.Combine(
@@ -140,7 +139,7 @@ namespace Nokia.CareSuite.PlugIns.CrashFilesUpload
             string address = accessor.Read<string>(UploadAddressPreferenceName);
             if (!Directory.Exists(folder))
             {
-                return 0;
+                return;
             }
 
             int sent = 0;
@@ -167,7 +166,6 @@ namespace Nokia.CareSuite.PlugIns.CrashFilesUpload
             }
 
             Tracer<CrashFilesUpload>.WriteInformation("{0} crash files of '{1}' sent to '{2}'.", sent, deviceInfo, address);
-            return sent;
         }
 
         private IWebProxy GetWebProxy()

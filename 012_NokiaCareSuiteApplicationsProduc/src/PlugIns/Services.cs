@@ -19,19 +19,12 @@ namespace Nokia.CareSuite.PlugIns.MandatoryFileUpdater
     /// <summary>Keeps the files every data package needs up to date.</summary>
     public class MandatoryFileUpdater
     {
-        private readonly PlugIns.FiRe.FiRe fiRe;
-        private readonly DownloadManager downloadManager;
-        private readonly IPreferences preferences;
-
         /// <summary>Initializes a new instance of the <see cref="MandatoryFileUpdater"/> class.</summary>
         /// <param name="fiRe">The FiRe access.</param>
         /// <param name="downloadManager">The download manager.</param>
         /// <param name="preferences">The preferences.</param>
         public MandatoryFileUpdater(PlugIns.FiRe.FiRe fiRe, DownloadManager downloadManager, IPreferences preferences)
         {
-            this.fiRe = fiRe;
-            this.downloadManager = downloadManager;
-            this.preferences = preferences;
         }
     }
 }
@@ -48,14 +41,6 @@ namespace Nokia.CareSuite.PlugIns.DataPackageSelection
     /// <summary>Selects the data package of the connected product.</summary>
     public class DataPackageSelection
     {
-        private readonly ISelectedConnection selectedConnection;
-        private readonly IProductInfo productInformation;
-        private readonly ILocalDataPackageAccess localDataPackageAccess;
-        private readonly IPreferences preferences;
-        private readonly DataPackage dataPackage;
-        private readonly IApplicationNetworkMode applicationNetworkMode;
-        private readonly MandatoryFileUpdater mandatoryFileUpdater;
-
         /// <summary>Initializes a new instance of the <see cref="DataPackageSelection"/> class.</summary>
         /// <param name="selectedConnection">The selected connection.</param>
         /// <param name="productInformation">The product information.</param>
@@ -73,13 +58,6 @@ namespace Nokia.CareSuite.PlugIns.DataPackageSelection
             IApplicationNetworkMode applicationNetworkMode,
             MandatoryFileUpdater mandatoryFileUpdater)
         {
-            this.selectedConnection = selectedConnection;
-            this.productInformation = productInformation;
-            this.localDataPackageAccess = localDataPackageAccess;
-            this.preferences = preferences;
-            this.dataPackage = dataPackage;
-            this.applicationNetworkMode = applicationNetworkMode;
-            this.mandatoryFileUpdater = mandatoryFileUpdater;
         }
     }
 }
@@ -98,11 +76,6 @@ namespace Nokia.CareSuite.PlugIns.DataPackageDownload
     /// <summary>Downloads data packages for plug-ins through the download manager.</summary>
     public class DataPackageDownload : IDataPackageDownload
     {
-        private readonly DownloadManager downloadManager;
-        private readonly IApplicationNetworkMode applicationNetworkMode;
-        private readonly IPreferences preferences;
-        private readonly PlugIns.FiRe.FiRe fiRe;
-
         /// <summary>Initializes a new instance of the <see cref="DataPackageDownload"/> class.</summary>
         /// <param name="downloadManager">The download manager.</param>
         /// <param name="applicationNetworkMode">The network mode.</param>
@@ -110,10 +83,6 @@ namespace Nokia.CareSuite.PlugIns.DataPackageDownload
         /// <param name="fiRe">The FiRe access.</param>
         public DataPackageDownload(DownloadManager downloadManager, IApplicationNetworkMode applicationNetworkMode, IPreferences preferences, PlugIns.FiRe.FiRe fiRe)
         {
-            this.downloadManager = downloadManager;
-            this.applicationNetworkMode = applicationNetworkMode;
-            this.preferences = preferences;
-            this.fiRe = fiRe;
         }
     }
 }
@@ -132,19 +101,12 @@ namespace Nokia.CareSuite.PlugIns.ProductSoftwareStatus
     /// <summary>The software status of the connected product against its data package.</summary>
     public class ProductSoftwareStatus : IProductSoftwareStatus
     {
-        private readonly IDataPackage dataPackage;
-        private readonly IProductInfo productInformation;
-        private readonly ISelectedConnection selectedConnection;
-
         /// <summary>Initializes a new instance of the <see cref="ProductSoftwareStatus"/> class.</summary>
         /// <param name="dataPackage">The data package.</param>
         /// <param name="productInformation">The product information.</param>
         /// <param name="selectedConnection">The selected connection.</param>
         public ProductSoftwareStatus(IDataPackage dataPackage, IProductInfo productInformation, ISelectedConnection selectedConnection)
         {
-            this.dataPackage = dataPackage;
-            this.productInformation = productInformation;
-            this.selectedConnection = selectedConnection;
         }
     }
 }
@@ -171,16 +133,12 @@ namespace Nokia.CareSuite.PlugIns.Policy
     /// <summary>Whether software updates are offered for the connected product.</summary>
     public class SoftwareUpdatePolicy : ISoftwareUpdatePolicy
     {
-        private readonly IProductInfo productInformation;
-
         /// <summary>Initializes a new instance of the <see cref="SoftwareUpdatePolicy"/> class.</summary>
         /// <param name="productInformation">The product information.</param>
         public SoftwareUpdatePolicy(IProductInfo productInformation)
         {
-            this.productInformation = productInformation;
         }
     }
-
 }
 
 namespace Nokia.CareSuite.PlugIns.PolicyForExternal
@@ -210,14 +168,11 @@ namespace Nokia.CareSuite.ProductModeManagement
     /// <summary>Switches the product's mode through the product API.</summary>
     public class PapiProductModeManager : IPapiProductModeManager
     {
-        private readonly IPapi papi;
-
         /// <summary>Initializes a new instance of the <see cref="PapiProductModeManager"/> class.</summary>
         /// <param name="papi">The product API adaptation.</param>
         [System.CLSCompliant(false)]
         public PapiProductModeManager(IPapi papi)
         {
-            this.papi = papi;
         }
     }
 }
@@ -254,16 +209,11 @@ namespace Nokia.CareSuite.Reporting.FiReReporting
     /// <summary>Reports to the FiRe server.</summary>
     public class FiReReporting : IFiReReporting
     {
-        private readonly FiReManager fiReManager;
-        private readonly IApplicationInfo applicationInfo;
-
         /// <summary>Initializes a new instance of the <see cref="FiReReporting"/> class.</summary>
         /// <param name="fiReManager">The FiRe manager.</param>
         /// <param name="applicationInfo">The application information.</param>
         public FiReReporting(FiReManager fiReManager, IApplicationInfo applicationInfo)
         {
-            this.fiReManager = fiReManager;
-            this.applicationInfo = applicationInfo;
         }
     }
 }

@@ -38,11 +38,6 @@ namespace Nokia.CareSuite.Connectivity
         /// <param name="selectedConnection">The selected connection.</param>
         protected AdaptationConnection(ISelectedConnection selectedConnection)
         {
-            if (selectedConnection == null)
-            {
-                throw new ArgumentNullException("selectedConnection");
-            }
-
             this.selectedConnection = selectedConnection;
         }
 

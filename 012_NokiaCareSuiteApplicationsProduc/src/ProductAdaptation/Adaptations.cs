@@ -38,7 +38,7 @@ namespace Nokia.CareSuite.ProductAdaptation
     }
 
     /// <summary>
-    /// A product adaptation: a device library working on its connection with the selected data package.
+    /// A product adaptation: a device library working on its connection.
     /// </summary>
     public abstract class ProductAdaptationBase
     {
@@ -46,18 +46,13 @@ namespace Nokia.CareSuite.ProductAdaptation
         /// Initializes a new instance of the <see cref="ProductAdaptationBase"/> class.
         /// </summary>
         /// <param name="connection">The adaptation's connection.</param>
-        /// <param name="dataPackage">The data package.</param>
-        protected ProductAdaptationBase(IAdaptationConnection connection, DataPackage dataPackage)
+        protected ProductAdaptationBase(IAdaptationConnection connection)
         {
             this.AdaptationConnection = connection;
-            this.DataPackage = dataPackage;
         }
 
         /// <summary>Gets the adaptation's connection.</summary>
         protected IAdaptationConnection AdaptationConnection { get; private set; }
-
-        /// <summary>Gets the data package.</summary>
-        protected DataPackage DataPackage { get; private set; }
 
         /// <summary>
         /// Starts the adaptation: traces the products it gets.
@@ -92,7 +87,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         /// <param name="papiConnection">The connection.</param>
         /// <param name="dataPackage">The data package.</param>
         public Papi(PapiConnection papiConnection, DataPackage dataPackage)
-            : base(papiConnection, dataPackage)
+            : base(papiConnection)
         {
         }
 
@@ -130,7 +125,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         /// <param name="wezenConnection">The connection.</param>
         /// <param name="dataPackage">The data package.</param>
         public Wezen(WezenConnection wezenConnection, DataPackage dataPackage)
-            : base(wezenConnection, dataPackage)
+            : base(wezenConnection)
         {
         }
     }
@@ -142,7 +137,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         /// <param name="connection">The connection.</param>
         /// <param name="dataPackage">The data package.</param>
         public MurzimNcsd(MurzimNcsdConnection connection, DataPackage dataPackage)
-            : base(connection, dataPackage)
+            : base(connection)
         {
         }
     }
@@ -154,7 +149,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         /// <param name="connection">The connection.</param>
         /// <param name="dataPackage">The data package.</param>
         public MurzimLabel(MurzimLabelConnection connection, DataPackage dataPackage)
-            : base(connection, dataPackage)
+            : base(connection)
         {
         }
     }
@@ -166,7 +161,7 @@ namespace Nokia.CareSuite.ProductAdaptation
         /// <param name="connection">The connection.</param>
         /// <param name="dataPackage">The data package.</param>
         public MurzimUefi(MurzimUefiConnection connection, DataPackage dataPackage)
-            : base(connection, dataPackage)
+            : base(connection)
         {
         }
     }
@@ -178,7 +173,6 @@ namespace Nokia.CareSuite.ProductAdaptation
     public class ChiTest : IChiTest
     {
         private readonly ChiTestConnection chiTestConnection;
-        private readonly DataPackage dataPackage;
 
         /// <summary>Initializes a new instance of the <see cref="ChiTest"/> class.</summary>
         /// <param name="chiTestConnection">The Chi test connection.</param>
@@ -186,7 +180,6 @@ namespace Nokia.CareSuite.ProductAdaptation
         public ChiTest(ChiTestConnection chiTestConnection, DataPackage dataPackage)
         {
             this.chiTestConnection = chiTestConnection;
-            this.dataPackage = dataPackage;
         }
 
         /// <summary>
