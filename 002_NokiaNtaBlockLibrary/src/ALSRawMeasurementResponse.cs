@@ -44,7 +44,7 @@ namespace Nokia.NtaBlockLibrary
         #endregion
 
         /// <summary>
-        /// Gets the subblock type. The block type is fixed for this response.
+        /// Gets the subblock type
         /// </summary>
         public override SubBlockType SubBlockType
         {

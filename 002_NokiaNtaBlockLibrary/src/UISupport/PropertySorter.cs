@@ -14,11 +14,6 @@ namespace Nokia.NtaBlockLibrary.UISupport
     /// </summary>
     public class PropertySorter : ExpandableObjectConverter
     {
-        public override bool GetPropertiesSupported(ITypeDescriptorContext context)
-        {
-            return true;
-        }
-
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(value, attributes);
