@@ -74,7 +74,11 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
             fileMenu.DropDownItems.Add("E&xit", null, (sender, e) => this.model.ApplicationExit());
             ToolStripMenuItem networkMenu = new ToolStripMenuItem("&Network");
             networkMenu.DropDownItems.Add(this.onlineMenuItem);
-            this.onlineMenuItem.Click += (sender, e) => this.model.SetApplicationNetworkMode(!this.onlineMenuItem.Checked);
+            this.onlineMenuItem.Click += (sender, e) =>
+            {
+                this.model.SetApplicationNetworkMode(!this.onlineMenuItem.Checked);
+                this.RefreshNetworkMode();
+            };
             ToolStripMenuItem fuseMenu = new ToolStripMenuItem("F&use");
             fuseMenu.DropDownItems.Add("&Start Fuse", null, (sender, e) => this.StartFuse());
 

@@ -134,6 +134,18 @@ namespace Nokia.CareSuite.Tests.MultiSoftwareUpdater
         }
 
         [Fact]
+        public void GoingOnlineThatTheSignInDeclinesLeavesTheWindowOffline()
+        {
+            using (Installation installation = new Installation())
+            {
+                installation.NetworkMode.IsOnlineModeChanging += (sender, e) => e.Cancel = true;
+                ClickMenu(installation.Window, "&Network", "&Online");
+                Assert.False(installation.NetworkMode.GetCurrentMode().IsOnline);
+                Assert.Equal(new[] { string.Empty, "No connection reserved", "Offline" }, StatusTexts(installation.Window));
+            }
+        }
+
+        [Fact]
         public void TheDownloadListCancelsARunningDownload()
         {
             using (Installation installation = new Installation())
