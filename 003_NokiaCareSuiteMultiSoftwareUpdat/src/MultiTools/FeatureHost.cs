@@ -25,22 +25,15 @@ namespace Nokia.CareSuite.MultiTools.FeatureHost
         /// Initializes a new instance of the <see cref="FeatureInfo"/> class.
         /// </summary>
         /// <param name="name">The feature name.</param>
-        /// <param name="isActive">Whether the feature is the active one.</param>
-        public FeatureInfo(string name, bool isActive)
+        public FeatureInfo(string name)
         {
             this.Name = name;
-            this.IsActive = isActive;
         }
 
         /// <summary>
         /// Gets the feature name.
         /// </summary>
         public string Name { get; private set; }
-
-        /// <summary>
-        /// Gets a value indicating whether the feature is the active one.
-        /// </summary>
-        public bool IsActive { get; private set; }
     }
 
     /// <summary>
@@ -185,8 +178,7 @@ namespace Nokia.CareSuite.MultiTools.FeatureHost
         /// <inheritdoc />
         public ReadOnlyCollection<FeatureInfo> GetFeatures()
         {
-            IFeatures features = this.GetPolicy();
-            return features.GetFeatures().Select(f => new FeatureInfo(f.FeatureName, f == features.ActiveFeature)).ToList().AsReadOnly();
+            return this.GetPolicy().GetFeatures().Select(f => new FeatureInfo(f.FeatureName)).ToList().AsReadOnly();
         }
 
         /// <inheritdoc />

@@ -21,8 +21,6 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
     public class MultiRefurbishView : UserControl, IFeature
     {
         private readonly IConnectionManager connectionManager;
-        private readonly IApplicationFeaturesConfiguration applicationFeaturesConfiguration;
-        private readonly IActionReporting actionReporting;
         private readonly IApplicationNetworkMode applicationNetworkMode;
         private readonly ConnectionReservationManager connectionReservationManager;
         private readonly List<KeyValuePair<IProductAdaptation, IMultiRefurbish>> supports = new List<KeyValuePair<IProductAdaptation, IMultiRefurbish>>();
@@ -47,8 +45,6 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
             ConnectionReservationManager connectionReservationManager)
         {
             this.connectionManager = connectionManager;
-            this.applicationFeaturesConfiguration = applicationFeaturesConfiguration;
-            this.actionReporting = actionReporting;
             this.applicationNetworkMode = applicationNetworkMode;
             this.connectionReservationManager = connectionReservationManager;
 
