@@ -5,13 +5,8 @@ namespace Nokia.CareSuite.MultiTools.Primitives
     /// <summary>
     /// A product adaptation: the device library that works with the phones it supports.
     /// </summary>
-    public interface IProductAdaptation
+    public interface IProductAdaptation : Nokia.CareSuite.ProductAdaptation.IProductAdaptation
     {
-        /// <summary>
-        /// Gets the name of the product adaptation, e.g. "PAPI".
-        /// </summary>
-        string ProductAdaptationName { get; }
-
         /// <summary>
         /// Tells whether the adaptation supports the phone on a connection.
         /// </summary>

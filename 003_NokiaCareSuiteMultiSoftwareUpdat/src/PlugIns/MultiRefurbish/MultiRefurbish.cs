@@ -68,7 +68,7 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
         }
 
         /// <inheritdoc />
-        public abstract string ProductAdaptationName { get; }
+        public abstract string ProductAdaptation { get; }
 
         /// <inheritdoc />
         public abstract bool IsSupported(IConnection connection);
@@ -199,7 +199,7 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
         }
 
         /// <inheritdoc />
-        public override string ProductAdaptationName
+        public override string ProductAdaptation
         {
             get { return "PAPI"; }
         }
@@ -251,7 +251,7 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
         }
 
         /// <inheritdoc />
-        public override string ProductAdaptationName
+        public override string ProductAdaptation
         {
             get { return "Wezen"; }
         }
@@ -306,7 +306,7 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
         }
 
         /// <inheritdoc />
-        public override string ProductAdaptationName
+        public override string ProductAdaptation
         {
             get { return "Murzim"; }
         }

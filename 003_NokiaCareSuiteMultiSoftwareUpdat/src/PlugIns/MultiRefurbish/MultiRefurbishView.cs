@@ -182,7 +182,7 @@ namespace Nokia.CareSuite.PlugIns.MultiRefurbish
                     connection.ConnectionId,
                     connection.ProductType,
                     connection.ProductName,
-                    support.Key != null ? support.Key.ProductAdaptationName : "Not supported",
+                    support.Key != null ? support.Key.ProductAdaptation : "Not supported",
                     softwareVersion,
                     result ?? string.Empty,
                 });
