@@ -85,7 +85,13 @@ namespace Nokia.CareSuite.Tests.MultiSoftwareUpdater
                 held.WaitOne();
                 try
                 {
-                    Assert.Equal(-1, Updater.Main());
+                    // Should the start not see the mutex, its window is closed rather than left open.
+                    using (System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 5000 })
+                    {
+                        guard.Tick += delegate { Application.Exit(); };
+                        guard.Start();
+                        Assert.Equal(-1, Updater.Main());
+                    }
                 }
                 finally
                 {
