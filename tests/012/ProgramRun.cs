@@ -194,9 +194,17 @@ namespace Nokia.CareSuite.Tests.ProductSupportToolForStore
             }
 
             DateTime deadline = DateTime.MaxValue;
+            Thread programThread = Thread.CurrentThread;
             EventHandler idle = null;
             idle = delegate
             {
+                // Mono raises Idle on every thread with a message loop, the splash screen's too;
+                // the driver works on the program's main thread only.
+                if (Thread.CurrentThread != programThread)
+                {
+                    return;
+                }
+
                 Form main = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "ProductSupportToolForStoreMainFormView");
                 foreach (Form other in Application.OpenForms.Cast<Form>().Where(f => main != null && f != main && f.Visible).ToList())
                 {
