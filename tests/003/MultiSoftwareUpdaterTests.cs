@@ -58,8 +58,17 @@ namespace Nokia.CareSuite.Tests.MultiSoftwareUpdater
                 };
                 timer.Start();
 
-                Assert.Equal(0, Updater.Main());
+                // Should Exit not close the window, it is closed after a while and the test fails.
+                bool closedByGuard = false;
+                using (System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 20000 })
+                {
+                    guard.Tick += delegate { closedByGuard = true; Application.Exit(); };
+                    guard.Start();
+                    Assert.Equal(0, Updater.Main());
+                }
+
                 timer.Dispose();
+                Assert.False(closedByGuard);
                 Assert.NotNull(shownWindow);
                 Assert.NotNull(shownFeature);
                 Assert.True(shownWindow.IsDisposed || !shownWindow.Visible);
