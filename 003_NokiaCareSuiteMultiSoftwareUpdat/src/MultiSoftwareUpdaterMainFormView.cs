@@ -184,7 +184,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
 
             this.reservationLabel.Text = this.reservedConnections.Count == 0
                 ? "No connection reserved"
-                : "Reserved: " + string.Join(", ", this.reservedConnections.ToArray());
+                : "Reserved: " + string.Join(", ", this.reservedConnections.ToArray()).Replace("&", "&&");
         }
 
         private void StartFuse()

@@ -124,7 +124,7 @@ namespace Nokia.CareSuite.Tests.MultiSoftwareUpdater
                 IConnection connection = installation.ConnectionManager.GetAllConnections().Single();
                 Assert.Equal("Updated to 2.0.", feature.UpdateSoftware(connection).Result);
                 Assert.Equal("2.0", StandInPhone.Phone.Read().SoftwareVersion);
-                Assert.Equal(new[] { "Reserved: USB#3&5#0x0661, phone at 1.0", "No connection reserved, phone at 2.0" }, seen);
+                Assert.Equal(new[] { "Reserved: USB#3&&5#0x0661, phone at 1.0", "No connection reserved, phone at 2.0" }, seen);
             }
         }
 
