@@ -67,14 +67,15 @@ namespace Nokia.NtaBlockLibrary
         /// <remarks>It uses the XmlSerializer class to create the file, thus the need of the XmlAttribute/XmlElements attributes</remarks>
         public void Save(string fileName)
         {
-            // FileMode.Create replaces any existing file of this name. If Serialize throws, the
-            // stream is not closed and the file stays locked until finalization.
-            FileStream filestream = new FileStream(fileName, FileMode.Create);
-            // Built for BlockSequence only; subblock types in Items must be known to the
-            // serializer through attributes on BlockItem or SubBlock, or serialization fails.
-            XmlSerializer serializer = new XmlSerializer(typeof(BlockSequence));
-            serializer.Serialize(filestream, this);
-            filestream.Close();        
+            // FileMode.Create replaces any existing file of this name. The stream is closed also
+            // when Serialize throws.
+            using (FileStream filestream = new FileStream(fileName, FileMode.Create))
+            {
+                // Built for BlockSequence only; subblock types in Items must be known to the
+                // serializer through attributes on BlockItem or SubBlock, or serialization fails.
+                XmlSerializer serializer = new XmlSerializer(typeof(BlockSequence));
+                serializer.Serialize(filestream, this);
+            }
         }
 
         /// <summary>

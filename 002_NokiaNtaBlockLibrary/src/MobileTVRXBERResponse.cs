@@ -43,9 +43,7 @@ namespace Nokia.NtaBlockLibrary
         /// </summary>
         public override SubBlockType SubBlockType
         {
-            // Returns the RSSI response tag, not a BER one, so code switching on SubBlockType
-            // treats this block as MobileTVRXRssiResponse.
-            get { return SubBlockType.MobileTVRXRssiResponse; }
+            get { return SubBlockType.MobileTVRXBERResponse; }
         }
 
         /// <summary>

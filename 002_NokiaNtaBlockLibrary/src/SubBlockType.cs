@@ -61,6 +61,7 @@ namespace Nokia.NtaBlockLibrary
         LteRXSnrResponse,
         LtefddRXIqResponse,
         LtefddTXAlignRequest,
+        MobileTVRXBERResponse,
         MobileTVRXRssiResponse,
         RfCalibrationValuesLoadRequest,
         RfCalibrationValuesLoadResponse,

@@ -91,15 +91,21 @@ namespace Nokia.Api.Credentials
 
         public void InvalidateCredentials(string uniqueId)
         {
-            if (credentials.ContainsKey(uniqueId))
+            lock (lockMark)
             {
-                credentials.Remove(uniqueId);
+                if (credentials.ContainsKey(uniqueId))
+                {
+                    credentials.Remove(uniqueId);
+                }
             }
         }
 
         public void Clear()
         {
-            credentials.Clear();
+            lock (lockMark)
+            {
+                credentials.Clear();
+            }
         }
 
         private readonly Dictionary<string, UserCredentialAdapter> credentials;

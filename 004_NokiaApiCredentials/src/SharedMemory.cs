@@ -76,11 +76,27 @@ namespace Nokia.Api.Credentials
             try
             {
                 AcquireMutex(ref acquired);
+
+                // The object is serialized first, so one too large for the memory throws before
+                // the stored contents are erased.
+                byte[] data;
+                using (MemoryStream buffer = new MemoryStream())
+                using (BinaryWriter bufferWriter = new BinaryWriter(buffer))
+                {
+                    obj.Write(bufferWriter);
+                    data = buffer.ToArray();
+                }
+
+                if (data.Length > MemorySize)
+                {
+                    throw new NotSupportedException("The object does not fit in the shared memory.");
+                }
+
                 ZeroMemoryMappedFile();
 
                 using (BinaryWriter writer = new BinaryWriter(memoryMappedFile.CreateViewStream()))
                 {
-                    obj.Write(writer);
+                    writer.Write(data);
                 }
             }
             finally

@@ -148,19 +148,14 @@ namespace Nokia.ApplicationService.Services
                 throw new InvalidOperationException("Service already stopped");
             }
 
-            if (applicationServiceProcess == null)
-            {
-                return;
-            }
-
             // Unsubscribe before releasing so no trace callbacks arrive while the helper shuts
             // down.
             mainService.TraceFired -= tracerSink.TracerLoggerCallback;
 
             // Returns the number of clients still holding the helper. It is only stopped when none
-            // remain.
+            // remain, and only when this client found or launched it.
             var connectedClients = mainService.Release(Process.GetCurrentProcess().Id);
-            if (connectedClients < 1)
+            if (connectedClients < 1 && applicationServiceProcess != null)
             {
                 // Give the helper 1 s to exit by itself before killing it. A failed kill is only
                 // logged.
@@ -261,6 +256,8 @@ namespace Nokia.ApplicationService.Services
                     {
                         startupMutex.ReleaseMutex();
                     }
+
+                    startupMutex.Close();
                 }
             }
 
@@ -269,6 +266,7 @@ namespace Nokia.ApplicationService.Services
             // The wait result is ignored. If the helper is not ready, AddRef fails and the loop
             // retries.
             startup.WaitOne(timeoutMs);
+            startup.Close();
         }
     }
 }

@@ -12,29 +12,31 @@ namespace Nokia.ApplicationService.Services
             {
                 // Reading fails with ApplicationException when the key is absent, so the setter
                 // must have run at least once for this user.
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey( "SOFTWARE\\Nokia\\Application Service" );
-
-                if( key == null )
+                using( Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey( "SOFTWARE\\Nokia\\Application Service" ) )
                 {
-                    throw new System.ApplicationException( "CurrentUser\\SOFTWARE\\Nokia\\Application Service - openning the registry key failed" );
-                }
+                    if( key == null )
+                    {
+                        throw new System.ApplicationException( "CurrentUser\\SOFTWARE\\Nokia\\Application Service - openning the registry key failed" );
+                    }
 
-                // The cast throws if the Port value is missing or was not stored as an integer.
-                return (int) key.GetValue( "Port" );
+                    // The cast throws if the Port value is missing or was not stored as an integer.
+                    return (int) key.GetValue( "Port" );
+                }
             }
 
             set
             {
                 // CreateSubKey opens the key if it already exists, so setting the port repeatedly
                 // overwrites the same value.
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey( "SOFTWARE\\Nokia\\Application Service" );
-
-                if( key == null )
+                using( Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey( "SOFTWARE\\Nokia\\Application Service" ) )
                 {
-                    throw new System.ApplicationException( "CurrentUser\\SOFTWARE\\Nokia\\Application Service - creating the registry key failed" );
-                }
+                    if( key == null )
+                    {
+                        throw new System.ApplicationException( "CurrentUser\\SOFTWARE\\Nokia\\Application Service - creating the registry key failed" );
+                    }
 
-                key.SetValue( "Port", value );
+                    key.SetValue( "Port", value );
+                }
             }
         }
     }

@@ -308,8 +308,10 @@ namespace Nokia.CareSuite.Connectivity
                                         if (portId.EndsWith("&5"))
                                         {
                                             // An existing link is not rebuilt when it is already
-                                            // attached, so repeated updates keep the same DTL
-                                            // session.
+                                            // attached to this connection, so repeated updates keep
+                                            // the same DTL session; a link to another device counts
+                                            // as detached, so it is rebuilt and reported.
+                                            currentAttachedState = currentAttachedState && this.ConnectionId == wp8Connection.ConnectionId;
                                             if (!currentAttachedState)
                                             {
                                                 // Detaching before attaching keeps a link left over
@@ -333,9 +335,9 @@ namespace Nokia.CareSuite.Connectivity
                             }
                         }
 
-                        // An event goes out when the state flips, and also on every refresh that
-                        // ends detached. A null or non-WP8 connection skips this line, so it keeps
-                        // the caller's value.
+                        // An event goes out when the state flips (a switch to another device
+                        // counts as one), and also on every refresh that ends detached. A null or
+                        // non-WP8 connection skips this line, so it keeps the caller's value.
                         sendEvent = sendEvent && (currentAttachedState != attachedState || !attachedState);
                     }
                 }
@@ -343,13 +345,17 @@ namespace Nokia.CareSuite.Connectivity
             finally
             {
                 // This runs in the finally block, so any failure during the scan also leaves the
-                // link detached and the properties cleared.
-                if (!attachedState)
+                // link detached and the properties cleared. The lock keeps a refresh on another
+                // thread from being seen halfway, with its state cleared but not yet decided.
+                lock (this.syncRoot)
                 {
-                    dtlConnection.Detach();
-                    this.ConnectionId = null;
-                    this.ProductConnected = false;
-                    Tracer<ChiTestConnection>.WriteInformation("Device not in Chi mode.");
+                    if (!attachedState)
+                    {
+                        dtlConnection.Detach();
+                        this.ConnectionId = null;
+                        this.ProductConnected = false;
+                        Tracer<ChiTestConnection>.WriteInformation("Device not in Chi mode.");
+                    }
                 }
 
                 // The event is raised outside the lock with the final property values. Handlers

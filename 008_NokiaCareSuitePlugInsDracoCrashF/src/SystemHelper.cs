@@ -54,13 +54,15 @@ namespace Nokia.CareSuite.PlugIns.DracoCrashFilesManager
 
         public void SendDataUsingHttpWebRequest(MemoryStream data)
         {
-            Stream requestStream = httpWebRequest.GetRequestStream();
-            // Position is reset, but ToArray copies the whole buffer regardless of the position.
-            data.Position = 0;
-            // The cast assumes the data is under 2 GB; ContentLength must match this length set
-            // earlier.
-            requestStream.Write(data.ToArray(), 0, (int)data.Length);
-            requestStream.Close();
+            // The request stream is closed also when the write fails.
+            using (Stream requestStream = httpWebRequest.GetRequestStream())
+            {
+                // Position is reset, but ToArray copies the whole buffer regardless of the position.
+                data.Position = 0;
+                // The cast assumes the data is under 2 GB; ContentLength must match this length set
+                // earlier.
+                requestStream.Write(data.ToArray(), 0, (int)data.Length);
+            }
         }
 
         public HttpWebResponse GetHttpWebRequestResponse()

@@ -128,6 +128,7 @@ namespace Tests
             Check(3, SignInAs("anna", "secret"));
             Assert.Equal("Not available", Text(3, "statusLabel"));
             Assert.Equal(3, signInDialogs);
+            Assert.True(view.UpdatesAvailablePanelVisible);
         }
 
         [Fact]

@@ -72,6 +72,7 @@ namespace Tests
 
             Assert.Equal(Xml(sequence), Xml(loaded));
             Assert.Equal(subBlocks.Select(s => s.GetType()), loaded.Items.Select(i => i.SubBlock.GetType()));
+            Assert.Equal(subBlocks.Select(s => s.GetType().Name), loaded.Items.Select(i => i.SubBlock.SubBlockType.ToString()));
             ALSRawMeasurementResponse als = loaded.Items.Select(i => i.SubBlock).OfType<ALSRawMeasurementResponse>().Last();
             Assert.Equal(new byte[] { 4, 5 }, als.RawData);
             Assert.Equal(6.5f, als.LuxValue);

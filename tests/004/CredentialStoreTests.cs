@@ -57,6 +57,22 @@ namespace Tests
         }
 
         [Fact]
+        public void CredentialTooLargeForTheSharedMemoryLeavesTheStoredOnes()
+        {
+            string id = Guid.NewGuid().ToString();
+            using (CredentialStore store = new CredentialStore())
+            {
+                store.WriteCredentials(id, Online("anna"));
+                Assert.Throws<NotSupportedException>(() => store.WriteCredentials(Guid.NewGuid().ToString(), Online(new string('x', 5000))));
+
+                using (ICredentialStoreReader reader = CredentialStore.GetCredentialStoreReader())
+                {
+                    Assert.Equal("anna", reader.ReadCredentials(id).UserName);
+                }
+            }
+        }
+
+        [Fact]
         public void LegacyBagHoldsOnlyOnlineCredentials()
         {
             string online = Guid.NewGuid().ToString(), offline = Guid.NewGuid().ToString();

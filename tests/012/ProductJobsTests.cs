@@ -54,6 +54,11 @@ namespace Nokia.CareSuite.Tests.ProductSupportToolForStore
             Assert.Contains("USB#1&5#0x0661", states);
 
             string chiPhone = File.ReadAllText(phone.PhoneFile);
+            File.WriteAllText(phone.PhoneFile, chiPhone.Replace("USB#1&5", "USB#2&5"));
+            WaitFor(() => chiTestConnection.ConnectionId == "USB#2&5#0x0661");
+            Assert.Equal("USB#2&5#0x0661", states.Last());
+            File.WriteAllText(phone.PhoneFile, chiPhone);
+            WaitFor(() => chiTestConnection.ConnectionId == "USB#1&5#0x0661");
             File.WriteAllText(phone.PhoneFile, chiPhone.Replace("OperatingMode=Chi", "OperatingMode=Normal").Replace("0x0661", "0x0662"));
             WaitFor(() => chiTestConnection.ConnectionId == null);
             selectedConnection.Refresh();

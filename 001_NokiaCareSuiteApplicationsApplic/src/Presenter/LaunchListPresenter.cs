@@ -103,11 +103,14 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
             }
 
             // The lock keeps lookups from the model's events from overlapping with each other on
-            // launchDisplays.
+            // launchDisplays. Keys not in the list are ignored, as in HandleCredentialChanged.
             lock (this.displaysLock)
             {
-                var display = this.launchDisplays[e.ApplicationKey];
-                display.RefreshUI();
+                IApplicationLaunchDisplay display;
+                if (this.launchDisplays.TryGetValue(e.ApplicationKey, out display))
+                {
+                    display.RefreshUI();
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Nokia.CareSuite.Applications.ApplicationLauncher.UpdateService;
 using Nokia.CareSuite.Applications.ApplicationLauncher.Model;
@@ -143,9 +144,9 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
                 case UpdateStatus.NotAvailable:
                 case UpdateStatus.CheckForUpdatesError:
                     // Every idle or error state offers CheckForUpdates and clears the main form's
-                    // updates-available flag.
+                    // updates-available flag, unless another application is still out of date.
                     display.SetUpdateStatus(status, UpdateCommand.CheckForUpdates, 0, null, error);
-                    mainFormView.SetUpdatesAvailableStatus(string.Empty, false);
+                    ClearUpdatesAvailableStatus(display);
                     break;
                 case UpdateStatus.CheckingForUpdates:
                     display.SetUpdateStatus(status, UpdateCommand.None, 0, null, null);
@@ -173,6 +174,19 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
                     break;
             }
             
+        }
+
+        /// <summary>
+        /// Clears the main form's updates-available flag unless an application other than the
+        /// display's is still out of date.
+        /// </summary>
+        /// <param name="display">The display whose state changed</param>
+        private void ClearUpdatesAvailableStatus(IApplicationUpdateDisplay display)
+        {
+            if (!updateDisplays.Values.Any(other => other != display && other.ApplicationUpdateInfo.UpdateStatus == UpdateStatus.OutOfDate))
+            {
+                mainFormView.SetUpdatesAvailableStatus(string.Empty, false);
+            }
         }
 
 
@@ -251,8 +265,8 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
 						mainFormView.ShowWarningDialog(e.Message);
 					}
 
-					// Cleared after every finished install, whatever state the other rows are in.
-					mainFormView.SetUpdatesAvailableStatus(string.Empty, false);
+					// Cleared after a finished install unless another application is still out of date.
+					ClearUpdatesAvailableStatus(display);
 				}
 				else
 				{
