@@ -165,8 +165,9 @@ namespace Nokia.Marvin.Utilities
                 if (!file.FullName.Contains(Path.DirectorySeparatorChar + ".svn" + Path.DirectorySeparatorChar))
                 {
                     // Keys are paths relative to the directory, e.g. "C:\a\sub\x.tp" under "C:\a"
-                    // becomes "sub\x.tp", so two trees rooted at different places can be compared.
-                    string relativeFilePath = file.FullName.Replace(directory.FullName + Path.DirectorySeparatorChar, "");
+                    // or "C:\a\" becomes "sub\x.tp", so two trees rooted at different places can be
+                    // compared.
+                    string relativeFilePath = file.FullName.Replace(directory.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, "");
                     output.Add(relativeFilePath, fileCrc.GetCRC32(file.FullName));
                 }
             }

@@ -53,9 +53,10 @@ namespace Nokia.Marvin.Utilities
         public ErrorCompensationTableItem(ErrorCompensationTableItem copyTable)
             : this()
         {
-            // The RouteName setter rejects null, so copying only succeeds when the source item has
-            // a non-empty route name. Attenuation and Frequency are plain value copies.
-            this.RouteName = copyTable.RouteName == null ? (string)null : string.Copy(copyTable.RouteName);
+            // The route name is copied to the field, so an item still without one (from the
+            // parameterless constructor) copies as well. Attenuation and Frequency are plain value
+            // copies.
+            this.routeName = copyTable.RouteName == null ? (string)null : string.Copy(copyTable.RouteName);
             this.Attenuation = copyTable.Attenuation;
             this.Frequency = copyTable.Frequency;
         }
@@ -180,8 +181,8 @@ namespace Nokia.Marvin.Utilities
         public override int GetHashCode()
         {
             // Uses the same two fields as ==, so items that compare equal also hash equal.
-            // Attenuation is deliberately left out of both.
-            return (this.RouteName.GetHashCode() ^ this.Frequency.GetHashCode());
+            // Attenuation is deliberately left out of both. A null route name hashes as 0.
+            return ((this.RouteName == null ? 0 : this.RouteName.GetHashCode()) ^ this.Frequency.GetHashCode());
         }
 
         /// <summary>
@@ -192,8 +193,18 @@ namespace Nokia.Marvin.Utilities
         /// <returns>Compesation of the two objects x and y</returns>
         public static bool operator ==(ErrorCompensationTableItem x, ErrorCompensationTableItem y)
         {
-            // An item with a null or empty route name is never equal to anything, not even to
-            // itself.
+            // The same instance (or null on both sides) is equal, and null is not equal to an item.
+            if (object.ReferenceEquals(x, y))
+            {
+                return true;
+            }
+
+            if (object.ReferenceEquals(x, null) || object.ReferenceEquals(y, null))
+            {
+                return false;
+            }
+
+            // An item with a null or empty route name is equal to nothing but itself.
             if (String.IsNullOrEmpty(x.RouteName) || String.IsNullOrEmpty(y.RouteName))
             {
                 return false;

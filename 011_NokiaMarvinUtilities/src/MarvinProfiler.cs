@@ -160,9 +160,8 @@ namespace Nokia.Marvin.Utilities
             {
                 //Preparing the profile list
                 PrepareProfileList();
-                // GetTempFileName creates an empty file, and the suffix makes a second name beside
-                // it. That empty file is left behind.
-                tempZipPath = Path.GetTempFileName() + ".OflPro";
+                // GetTempFileName creates an empty file, which the archive then overwrites.
+                tempZipPath = Path.GetTempFileName();
                 stream = new ZipOutputStream(File.Create(tempZipPath));
                 // Level 9 is the maximum compression, trading speed for size.
                 stream.SetLevel(9);
@@ -334,7 +333,13 @@ namespace Nokia.Marvin.Utilities
             catch (Exception Exception)
             {
                 // Any failure is reported to the user and the form is closed with false. The
-                // stream and temp file stay open or on disk on this path.
+                // stream is closed and the temp file removed first.
+                if (stream != null)
+                {
+                    stream.Dispose();
+                    File.Delete(tempZipPath);
+                }
+
                 trace.TraceError("Exception during Compressing Files {0}", Exception);
                 MessageBox.Show("Exception Occured : " + Environment.NewLine + Exception.GetType().ToString() + " - " + Exception.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 form.FormClose(false);

@@ -536,6 +536,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
 
                 Tracer<ProductSupportToolForStore>.WriteInformation("Product configuration has finished loading.");
 
+                ((IDisposable)refurbishLoggerWrapper).Dispose();
                 refurbishLoggerWrapper = new RefurbishLoggerWrapper();
 
                 // ProductInformation has to be done before the plug-in manager

@@ -27,7 +27,7 @@ namespace RemoveDevicePathFromRegistryKey
 					return;
 				using(RegistryKey keyAr = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion", true)) {
 					Trace.WriteLine(@"OpenSubKey SOFTWARE\Microsoft\Windows\CurrentVersion");
-					string DevicePathStr = (keyAr.GetValue("DevicePath") as string).Trim();
+					string DevicePathStr = (keyAr.GetValue("DevicePath", null, RegistryValueOptions.DoNotExpandEnvironmentNames) as string).Trim();
 					Trace.WriteLine("Current DevicePathStr: " + DevicePathStr);
 					string[] tmpOldPathAs = DevicePathStr.Split(new Char[] {';'});
 					string newPathListAs=string.Empty;
@@ -44,7 +44,7 @@ namespace RemoveDevicePathFromRegistryKey
 					// the value becomes an empty string.
 					newPathListAs = newPathListAs.Trim(new Char[] {';'});
 					Trace.WriteLine("Set new DevicePath: " + newPathListAs);
-					keyAr.SetValue("DevicePath", newPathListAs);
+					keyAr.SetValue("DevicePath", newPathListAs, keyAr.GetValueKind("DevicePath"));
 				}
 			}
 			catch(Exception ex) {

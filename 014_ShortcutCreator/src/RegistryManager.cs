@@ -67,7 +67,11 @@ namespace ShortcutCreator
                         }
                         
                     }
+
+                    subKey.Close();
                 }
+
+                shortcutsLocationKey.Close();
             }
                 
                 return pathsToDelete;
@@ -84,7 +88,7 @@ namespace ShortcutCreator
         public void AddRegistryNode(string nodeName)
         {
             RegistryKey shortcutsLocationKey = Registry.LocalMachine.CreateSubKey(_shortcutNode);
-            shortcutsLocationKey.CreateSubKey(nodeName);
+            shortcutsLocationKey.CreateSubKey(nodeName).Close();
             shortcutsLocationKey.Close();
         }
     }

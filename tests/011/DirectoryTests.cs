@@ -51,6 +51,7 @@ namespace Tests.Marvin
             new DirectoryInfo(sourcePath).CopyTo(copy.FullName, true);
 
             Assert.True(copy.CheckIfDirectoryIsUpToDate(sourcePath));
+            Assert.True(copy.CheckIfDirectoryIsUpToDate(sourcePath + Path.DirectorySeparatorChar));
             File.WriteAllText(Path.Combine(copy.FullName, "sub", "deep", "c.tp"), "changed");
             Assert.False(copy.CheckIfDirectoryIsUpToDate(sourcePath));
             File.Delete(Path.Combine(copy.FullName, "sub", "deep", "c.tp"));

@@ -55,6 +55,17 @@ namespace Tests.Marvin
         }
 
         [Fact]
+        public void ErrorCompensationTableItemComparesWithNullAndHashesWithoutARouteName()
+        {
+            var item = new ErrorCompensationTableItem(Route, 900e6, 1.0);
+            var unnamed = new ErrorCompensationTableItem();
+
+            Assert.False(item == null);
+            Assert.True(null != item);
+            Assert.Contains(unnamed, new System.Collections.Generic.HashSet<ErrorCompensationTableItem> { unnamed });
+        }
+
+        [Fact]
         public void ConfigKeyTableKeepsKeysUniqueButLetsEmptyKeysRepeat()
         {
             var table = new ConfigKeyTable { new ConfigKeyTableItem { ConfigKey = "Station.Id" }, new ConfigKeyTableItem { ConfigKey = "Station.Port" } };
