@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Nokia.Marvin.Utilities;
 using Xunit;
 
@@ -62,7 +63,7 @@ namespace Tests.Marvin
 
             Assert.False(item == null);
             Assert.True(null != item);
-            Assert.Contains(unnamed, new System.Collections.Generic.HashSet<ErrorCompensationTableItem> { unnamed });
+            Assert.Contains(unnamed, new HashSet<ErrorCompensationTableItem> { unnamed });
         }
 
         [Fact]

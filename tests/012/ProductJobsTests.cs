@@ -55,8 +55,8 @@ namespace Nokia.CareSuite.Tests.ProductSupportToolForStore
 
             string chiPhone = File.ReadAllText(phone.PhoneFile);
             File.WriteAllText(phone.PhoneFile, chiPhone.Replace("USB#1&5", "USB#2&5"));
-            WaitFor(() => chiTestConnection.ConnectionId == "USB#2&5#0x0661");
-            Assert.Equal("USB#2&5#0x0661", states.Last());
+            WaitFor(() => { lock (states) { return states.Last() == "USB#2&5#0x0661"; } });
+            Assert.Equal("USB#2&5#0x0661", chiTestConnection.ConnectionId);
             File.WriteAllText(phone.PhoneFile, chiPhone);
             WaitFor(() => chiTestConnection.ConnectionId == "USB#1&5#0x0661");
             File.WriteAllText(phone.PhoneFile, chiPhone.Replace("OperatingMode=Chi", "OperatingMode=Normal").Replace("0x0661", "0x0662"));
