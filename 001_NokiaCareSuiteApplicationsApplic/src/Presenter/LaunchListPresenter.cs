@@ -37,7 +37,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
             this.view.ListViewEventOccurred += this.HandleListViewEventOccurred;
             foreach (var display in displayList)
             {
-                display.CommandExecuted += this.UpdateDisplayCommandExecuted;
+                display.CommandExecuted += this.HandleLaunchDisplayCommandExecuted;
                 // Each display starts with its current launch-credential status, and later changes
                 // arrive through HandleCredentialChanged.
                 var status = 
@@ -66,12 +66,12 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
                     break;
                 case ListViewEventType.DoubleClick:
                 case ListViewEventType.KeyDown:
-                    var appInfo1 = (ApplicationSoftwareInfo)e.StateObject;
+                    var appInfoToRun = (ApplicationSoftwareInfo)e.StateObject;
                     mainFormView.SetCursor(System.Windows.Forms.Cursors.WaitCursor);
                     // The finally restores the default cursor even when RunApplication throws.
                     try
                     {
-                        model.RunApplication(appInfo1);
+                        model.RunApplication(appInfoToRun);
                     }
                     finally
                     {
@@ -81,7 +81,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
             }
         }
 
-        private void UpdateDisplayCommandExecuted(object sender, UpdateCommandEventArgs e)
+        private void HandleLaunchDisplayCommandExecuted(object sender, UpdateCommandEventArgs e)
         {
             // Only sign-out is acted on; every other update command is ignored by this handler.
             if (e.UpdateCommand != UpdateCommand.SignOut)
