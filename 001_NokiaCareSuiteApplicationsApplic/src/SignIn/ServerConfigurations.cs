@@ -31,7 +31,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
     {
       serverConfigurations.LoadFromFile(fileFullName);
       ReadOnlyCollection<ServerConfiguration> serverConfigurationsProxies = serverConfigurations;
-      string defaultServerConfiguration = null;
+      string defaultServerConfigurationName = null;
       var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Parse, XmlResolver = null };
       // The file is read a second time to get the default name from the "default" attribute of
       // /configuration/user_groups. External resources are not resolved because XmlResolver is
@@ -41,18 +41,18 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
       // If there is no user_groups element, the default name stays null and nothing matches it.
       if (nodes.Current != null)
       {
-        defaultServerConfiguration = nodes.Current.GetAttribute("default", string.Empty);
+        defaultServerConfigurationName = nodes.Current.GetAttribute("default", string.Empty);
       }
 
       // When no entry matches the name, the first entry is used. With an empty list,
       // DefaultServerConfiguration becomes null.
-      var defaultServerConfigurationProxy = serverConfigurationsProxies.FirstOrDefault(item => item.Name == defaultServerConfiguration);
-      if (defaultServerConfigurationProxy == null && serverConfigurationsProxies.Count > 0)
+      var defaultServerConfiguration = serverConfigurationsProxies.FirstOrDefault(item => item.Name == defaultServerConfigurationName);
+      if (defaultServerConfiguration == null && serverConfigurationsProxies.Count > 0)
       {
-        defaultServerConfigurationProxy = serverConfigurationsProxies[0];
+        defaultServerConfiguration = serverConfigurationsProxies[0];
       }
 
-      DefaultServerConfiguration = defaultServerConfigurationProxy;
+      DefaultServerConfiguration = defaultServerConfiguration;
     }
 
     public ReadOnlyCollection<ServerConfiguration> GetServerConfigurations()
