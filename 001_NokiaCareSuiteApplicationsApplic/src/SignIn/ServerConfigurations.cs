@@ -30,7 +30,6 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
     public void LoadFromFile(string fileFullName)
     {
       serverConfigurations.LoadFromFile(fileFullName);
-      ReadOnlyCollection<ServerConfiguration> serverConfigurationsProxies = serverConfigurations;
       string defaultServerConfigurationName = null;
       var readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Parse, XmlResolver = null };
       // The file is read a second time to get the default name from the "default" attribute of
@@ -46,10 +45,10 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
 
       // When no entry matches the name, the first entry is used. With an empty list,
       // DefaultServerConfiguration becomes null.
-      var defaultServerConfiguration = serverConfigurationsProxies.FirstOrDefault(item => item.Name == defaultServerConfigurationName);
-      if (defaultServerConfiguration == null && serverConfigurationsProxies.Count > 0)
+      var defaultServerConfiguration = serverConfigurations.FirstOrDefault(item => item.Name == defaultServerConfigurationName);
+      if (defaultServerConfiguration == null && serverConfigurations.Count > 0)
       {
-        defaultServerConfiguration = serverConfigurationsProxies[0];
+        defaultServerConfiguration = serverConfigurations[0];
       }
 
       DefaultServerConfiguration = defaultServerConfiguration;
