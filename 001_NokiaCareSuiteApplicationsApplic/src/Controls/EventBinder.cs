@@ -88,16 +88,12 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Controls
 
         private void ControlAddedHandler(object sender, ControlEventArgs ea)
         {
-            Control ctrl = ea.Control;
-
-            BindControlEvents(ctrl);
+            BindControlEvents(ea.Control);
         }
 
         private void ControlRemovedHandler(object sender, ControlEventArgs ea)
         {
-            Control ctrl = ea.Control;
-
-            UnbindControlEvents(ctrl);
+            UnbindControlEvents(ea.Control);
         }
     }
 }

@@ -90,8 +90,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
             }
 
             var display = (IApplicationLaunchDisplay)sender;
-            var appInfo = display.ApplicationInfo;
-            this.model.InvalidateCredentials(appInfo);
+            this.model.InvalidateCredentials(display.ApplicationInfo);
         }
 
         private void HandleInstallationProgressChanged(object sender, InstallationProgressEventArgs e)

@@ -118,8 +118,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.Presenter
                     model.InstallUpdate(display.ApplicationUpdateInfo);
 					break;
 				case UpdateCommand.SignOut:
-					var app = display.ApplicationUpdateInfo.ApplicationInfo;
-					model.InvalidateCredentials(app);
+					model.InvalidateCredentials(display.ApplicationUpdateInfo.ApplicationInfo);
 					break;
 				default:
 					break;

@@ -35,8 +35,7 @@ namespace Nokia.CareSuite.Applications.ApplicationLauncher.SignIn
             List<ServerConfigurationListItem> serverConfigurationListItems = new List<ServerConfigurationListItem>();
             foreach (ServerConfiguration serverConfiguration in this.model.GetServerConfigurations())
             {
-                ServerConfigurationListItem listItem = new ServerConfigurationListItem(serverConfiguration.Name, serverConfiguration);
-                serverConfigurationListItems.Add(listItem);
+                serverConfigurationListItems.Add(new ServerConfigurationListItem(serverConfiguration.Name, serverConfiguration));
             }
             // The full list is handed to the view before any selection is made, so the item chosen
             // next is always one of these items.
