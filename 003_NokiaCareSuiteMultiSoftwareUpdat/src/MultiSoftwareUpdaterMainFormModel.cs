@@ -128,8 +128,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
 		/// <returns>The current application network mode info.</returns>
 		public ApplicationNetworkModeInfo GetApplicationNetworkMode()
 		{
-			ApplicationNetworkModeInfo applicationNetworkModeInfo = applicationNetworkMode.GetCurrentMode();
-			return applicationNetworkModeInfo;
+			return applicationNetworkMode.GetCurrentMode();
 		}
 
 		/// <summary>
