@@ -18,7 +18,6 @@ using Nokia.CareSuite.MultiTools.FuseConnectionManager;
 using Nokia.CareSuite.MultiTools.Murzim;
 using Nokia.CareSuite.MultiTools.OnlineAccess;
 using Nokia.CareSuite.MultiTools.Papi;
-using Nokia.CareSuite.MultiTools.Primitives;
 using Nokia.CareSuite.MultiTools.Wezen;
 using Nokia.CareSuite.Net;
 using Nokia.CareSuite.Net.SelectedProxy;
@@ -281,11 +280,11 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
 
                     MultiRefurbishView refurbishView = new MultiRefurbishView(connectionManager, applicationFeaturesConfiguration, reportLog, applicationNetworkMode, connectionReservationManager);
                     // Each adaptation is registered both as a product adaptation and as its
-                    // refurbish implementation, so the casts pick the two roles of the same
+                    // refurbish implementation, the two roles of the same
                     // object.
-                    refurbishView.AddSupport((IProductAdaptation)multiPapiRefurbish, (IMultiRefurbish)multiPapiRefurbish);
-                    refurbishView.AddSupport((IProductAdaptation)multiWezenRefurbish, (IMultiRefurbish)multiWezenRefurbish);
-                    refurbishView.AddSupport((IProductAdaptation)multiMurzimRefurbish, (IMultiRefurbish)multiMurzimRefurbish);
+                    refurbishView.AddSupport(multiPapiRefurbish, multiPapiRefurbish);
+                    refurbishView.AddSupport(multiWezenRefurbish, multiWezenRefurbish);
+                    refurbishView.AddSupport(multiMurzimRefurbish, multiMurzimRefurbish);
 
                     Nokia.CareSuite.MultiTools.FeatureHost.Features features = new Nokia.CareSuite.MultiTools.FeatureHost.Features();
                     features.AddFeature(refurbishView);
