@@ -280,8 +280,7 @@ namespace Nokia.CareSuite.MultiSoftwareUpdater
 
                     MultiRefurbishView refurbishView = new MultiRefurbishView(connectionManager, applicationFeaturesConfiguration, reportLog, applicationNetworkMode, connectionReservationManager);
                     // Each adaptation is registered both as a product adaptation and as its
-                    // refurbish implementation, the two roles of the same
-                    // object.
+                    // refurbish implementation: two roles of the same object.
                     refurbishView.AddSupport(multiPapiRefurbish, multiPapiRefurbish);
                     refurbishView.AddSupport(multiWezenRefurbish, multiWezenRefurbish);
                     refurbishView.AddSupport(multiMurzimRefurbish, multiMurzimRefurbish);
