@@ -35,10 +35,10 @@ namespace Nokia.ApplicationService.Services
         public static T ServiceActivator<T>()
         {
             // creates complete URL for service activation using service base address and requested service type
-            string u = "http://localhost:" + servicePortNumber + "/" + typeof(T);
+            string url = "http://localhost:" + servicePortNumber + "/" + typeof(T);
             // Only creates a proxy; the helper is first contacted on the first member call, so
             // connection failures show up there.
-            return (T)Activator.GetObject(typeof(T), u);
+            return (T)Activator.GetObject(typeof(T), url);
         }
 
         /// <summary>
