@@ -110,7 +110,7 @@ namespace Nokia.Marvin.Utilities
         /// </returns>
         public virtual double GetRfAttenuation(string route, double frequencyHZ)
         {
-            bool notExit = false;
+            bool routeFound = false;
             if (string.IsNullOrEmpty(route))
             {
                 throw new ArgumentNullException("route", "Route must not be null!");
@@ -122,17 +122,17 @@ namespace Nokia.Marvin.Utilities
             {
                 if (item.RouteName == route)
                 {
-                    notExit = true;
+                    routeFound = true;
                 }
             }
 
-            if (!notExit)
+            if (!routeFound)
             {
                 throw new InvalidOperationException("Route name '" + route + "' is not valid! It was not found in error compesation table!");
             }
 
             // An exact hit is any entry of the route within 0.0001 Hz of the requested frequency.
-            IEnumerable<ErrorCompensationTableItem> list =
+            IEnumerable<ErrorCompensationTableItem> exactHits =
                 from errorCompensationItem in this
                 where
                     (errorCompensationItem.RouteName == route)
@@ -141,9 +141,9 @@ namespace Nokia.Marvin.Utilities
 
             double attenuationOut;
             // A single hit is returned as stored, with no spacing check.
-            if (list.Count() == 1)
+            if (exactHits.Count() == 1)
             {
-                attenuationOut = list.Single().Attenuation;
+                attenuationOut = exactHits.Single().Attenuation;
             }
             else
             {
