@@ -200,10 +200,8 @@ namespace Nokia.Marvin.Utilities
 
                 // For example, with 900 MHz at 1.0 dB and 910 MHz at 2.0 dB, a request for 905 MHz
                 // gives 1.0 + (5e6 × 1.0) / 10e6 = 1.5 dB.
-                double value = (((frequencyHZ - lowFreqItem.Frequency) * (uppFreqItem.Attenuation - lowFreqItem.Attenuation)) /
+                attenuationOut = (((frequencyHZ - lowFreqItem.Frequency) * (uppFreqItem.Attenuation - lowFreqItem.Attenuation)) /
                                 (uppFreqItem.Frequency - lowFreqItem.Frequency)) + lowFreqItem.Attenuation;
-
-                attenuationOut = value;
             }
 
             return attenuationOut;

@@ -212,8 +212,7 @@ namespace Nokia.Marvin.Utilities
 
             // Identity is route name plus exact frequency. Attenuation is ignored, and frequencies
             // are compared exactly, not with the 0.0001 Hz tolerance used by GetRfAttenuation.
-            bool retVal = ((x.RouteName == y.RouteName) && (x.Frequency == y.Frequency));
-            return retVal;
+            return ((x.RouteName == y.RouteName) && (x.Frequency == y.Frequency));
         }
 
         /// <summary>
