@@ -56,7 +56,7 @@ namespace Nokia.Marvin.Utilities
             // The route name is copied to the field, so an item still without one (from the
             // parameterless constructor) copies as well. Attenuation and Frequency are plain value
             // copies.
-            this.routeName = copyTable.RouteName == null ? (string)null : string.Copy(copyTable.RouteName);
+            this.routeName = copyTable.RouteName == null ? null : string.Copy(copyTable.RouteName);
             this.Attenuation = copyTable.Attenuation;
             this.Frequency = copyTable.Frequency;
         }
