@@ -49,16 +49,16 @@ namespace Nokia.Marvin.Utilities
         /// <summary>
         /// Initializes a new instance of the <see cref="ErrorCompensationTableItem" /> class.
         /// </summary>
-        /// <param name="copyTable">An item used for initialization</param>
-        public ErrorCompensationTableItem(ErrorCompensationTableItem copyTable)
+        /// <param name="copyItem">An item used for initialization</param>
+        public ErrorCompensationTableItem(ErrorCompensationTableItem copyItem)
             : this()
         {
             // The route name is copied to the field, so an item still without one (from the
             // parameterless constructor) copies as well. Attenuation and Frequency are plain value
             // copies.
-            this.routeName = copyTable.RouteName == null ? null : string.Copy(copyTable.RouteName);
-            this.Attenuation = copyTable.Attenuation;
-            this.Frequency = copyTable.Frequency;
+            this.routeName = copyItem.RouteName == null ? null : string.Copy(copyItem.RouteName);
+            this.Attenuation = copyItem.Attenuation;
+            this.Frequency = copyItem.Frequency;
         }
         #endregion
 
