@@ -234,12 +234,12 @@ namespace Nokia.Marvin.Utilities
                         // The product interface value points at a file; its parent folder is
                         // packed as a whole.
                         string[] files = Directory.GetFiles(Directory.GetParent(System.IO.Path.Combine(MarvinConfigPath, "ProductApi", productApi)).FullName);
-                        string[] files1 = null;
-                        // DwdIOApi is optional; files1 stays null when the folder is missing, and
+                        string[] dwdIOApiFiles = null;
+                        // DwdIOApi is optional; dwdIOApiFiles stays null when the folder is missing, and
                         // the loop below is skipped.
                         string LocationToCheck = System.IO.Path.Combine(Directory.GetParent(System.IO.Path.Combine(MarvinConfigPath, "ProductApi", productApi)).FullName, DwdIOApiPath);
                         if (Directory.Exists(LocationToCheck))
-                            files1 = Directory.GetFiles(LocationToCheck);
+                            dwdIOApiFiles = Directory.GetFiles(LocationToCheck);
 
                         trace.TraceInformation("compressing ProductApi Files");
                         foreach (string api in files)
@@ -252,9 +252,9 @@ namespace Nokia.Marvin.Utilities
                         }
 
                         //Check for Dwdpi Folder
-                        if (files1 != null)
+                        if (dwdIOApiFiles != null)
                         {
-                            foreach (string api in files1)
+                            foreach (string api in dwdIOApiFiles)
                             {
                                 var entry = new ZipEntry(api);
                                 entry.DateTime = DateTime.Now;
@@ -269,8 +269,8 @@ namespace Nokia.Marvin.Utilities
                             string path = System.IO.Path.Combine(Directory.GetParent(System.IO.Path.Combine(MarvinConfigPath, "ProductApi", productApi)).FullName, "ta_release");
                             if (Directory.Exists(path))
                             {
-                                string[] files2 = Directory.GetFiles(path);
-                                foreach (string api in files2)
+                                string[] taReleaseFiles = Directory.GetFiles(path);
+                                foreach (string api in taReleaseFiles)
                                 {
                                     var entry = new ZipEntry(api);
                                     entry.DateTime = DateTime.Now;
@@ -286,8 +286,8 @@ namespace Nokia.Marvin.Utilities
                             string path = System.IO.Path.Combine(Directory.GetParent(System.IO.Path.Combine(MarvinConfigPath, "ProductApi", productApi)).FullName, "EepCfgFiles");
                             if (Directory.Exists(path))
                             {
-                                string[] files2 = Directory.GetFiles(path);
-                                foreach (string api in files2)
+                                string[] eepCfgFiles = Directory.GetFiles(path);
+                                foreach (string api in eepCfgFiles)
                                 {
                                     var entry = new ZipEntry(api);
                                     entry.DateTime = DateTime.Now;
