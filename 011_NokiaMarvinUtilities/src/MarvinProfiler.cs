@@ -330,7 +330,7 @@ namespace Nokia.Marvin.Utilities
 
                 form.FormClose(true);
             }
-            catch (Exception Exception)
+            catch (Exception ex)
             {
                 // Any failure is reported to the user and the form is closed with false. The
                 // stream is closed and the temp file removed first.
@@ -340,8 +340,8 @@ namespace Nokia.Marvin.Utilities
                     File.Delete(tempZipPath);
                 }
 
-                trace.TraceError("Exception during Compressing Files {0}", Exception);
-                MessageBox.Show("Exception Occured : " + Environment.NewLine + Exception.GetType().ToString() + " - " + Exception.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                trace.TraceError("Exception during Compressing Files {0}", ex);
+                MessageBox.Show("Exception Occured : " + Environment.NewLine + ex.GetType().ToString() + " - " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 form.FormClose(false);
             }
         }
