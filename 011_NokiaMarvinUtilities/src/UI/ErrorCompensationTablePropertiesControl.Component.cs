@@ -90,17 +90,17 @@ namespace Nokia.Marvin.Utilities.UI
             // back through this control.
             private get
             {
-                return this.obj;
+                return this.dataObject;
             }
 
             set
             {
-                // obj is assigned before the boxes are filled. Each fill that changes the text
+                // dataObject is assigned before the boxes are filled. Each fill that changes the text
                 // raises TextChanged, which writes the shown text back into the object and raises
                 // ValueChanged.
-                this.obj = value;
+                this.dataObject = value;
 
-                if (this.obj == null)
+                if (this.dataObject == null)
                 {
                     this.tbAdapterId.Text = this.tbModuleCode.Text = string.Empty;
                     this.Enabled = false;
@@ -110,17 +110,17 @@ namespace Nokia.Marvin.Utilities.UI
                     // Properties are matched by exact, case-sensitive name. A missing ModuleCode
                     // or AdapterId leaves that box unchanged, and a non-string value shows as
                     // empty text.
-                    PropertyInfo[] pis = this.obj.GetType().GetProperties();
+                    PropertyInfo[] pis = this.dataObject.GetType().GetProperties();
 
                     foreach (PropertyInfo pi in pis)
                     {
                         if (pi.Name == "ModuleCode")
                         {
-                            this.tbModuleCode.Text = pi.GetValue(this.obj, null) as string;
+                            this.tbModuleCode.Text = pi.GetValue(this.dataObject, null) as string;
                         }
                         else if (pi.Name == "AdapterId")
                         {
-                            this.tbAdapterId.Text = pi.GetValue(this.obj, null) as string;
+                            this.tbAdapterId.Text = pi.GetValue(this.dataObject, null) as string;
                         }
                     }
 
@@ -148,7 +148,7 @@ namespace Nokia.Marvin.Utilities.UI
                 // string, so PropertyInfo.SetValue throws if that property cannot take a string.
                 if (pi.Name == property)
                 {
-                    pi.SetValue(this.obj, val, null);
+                    pi.SetValue(this.dataObject, val, null);
                     return;
                 }
             }

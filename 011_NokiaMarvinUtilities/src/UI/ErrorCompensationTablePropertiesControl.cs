@@ -12,7 +12,7 @@ namespace Nokia.Marvin.Utilities.UI
     public partial class ErrorCompensationTablePropertiesControl : UserControl
     {
         private IContainer components = null;
-        private object obj;
+        private object dataObject;
         private TextBox tbAdapterId;
         private TextBox tbModuleCode;
         private Label label1;
