@@ -24,22 +24,22 @@ namespace Nokia.Marvin.Utilities.UI
                 return base.EditValue(context, provider, value);
             }
 
-            OpenFileDialog ctrl = new OpenFileDialog();
+            OpenFileDialog fileDialog = new OpenFileDialog();
 
-            ctrl.InitialDirectory = MarvinInfo.OfflineFileDefaultPath;
+            fileDialog.InitialDirectory = MarvinInfo.OfflineFileDefaultPath;
 
-            ctrl.Filter = MarvinInfo.OfflineFileFilter;
+            fileDialog.Filter = MarvinInfo.OfflineFileFilter;
 
-            ctrl.Title = "Select " + context.PropertyDescriptor.DisplayName;
+            fileDialog.Title = "Select " + context.PropertyDescriptor.DisplayName;
 
             // On cancel the value passed in is returned unchanged.
-            if (ctrl.ShowDialog() == DialogResult.OK)
+            if (fileDialog.ShowDialog() == DialogResult.OK)
             {
-                value = ctrl.FileName;
+                value = fileDialog.FileName;
             }
 
-            ctrl.Dispose();
-            ctrl = null;
+            fileDialog.Dispose();
+            fileDialog = null;
 
             return value;
         }
