@@ -169,8 +169,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
         [STAThread]
         public static int Main()
         {
-            ProductSupportToolForStore productSupportFormStore = new ProductSupportToolForStore();
-            return productSupportFormStore.Run();
+            return new ProductSupportToolForStore().Run();
         }
 
         /// <summary>
