@@ -542,9 +542,9 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
                 ProductInformation productInformation = new ProductInformation();
 
                 // FiRe interface - Downloads has to be before the plug-in manager
-                FiRe FiRe = new FiRe(fiReManager, fiReConverter);
+                FiRe fiRe = new FiRe(fiReManager, fiReConverter);
                 MandatoryFileUpdater mandatoryFileUpdater = new MandatoryFileUpdater(
-                    FiRe,
+                    fiRe,
                     downloadManager,
                     applicationPreferences);
                 DataPackageSelection dataPackageSelection = new DataPackageSelection(
@@ -572,7 +572,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
 
                 IDataPackagesPolicy dataPackagesPolicy = new DataPackagesPolicy();
 
-                IDataPackageDownload dataPackageDownload = new DataPackageDownload(downloadManager, applicationNetworkMode, applicationPreferences, FiRe);
+                IDataPackageDownload dataPackageDownload = new DataPackageDownload(downloadManager, applicationNetworkMode, applicationPreferences, fiRe);
 
                 Tracer<ProductSupportToolForStore>.WriteInformation("Feature host have finished initializing.");
                 Tracer<ProductSupportToolForStore>.WriteInformation("Initializing plug-in manager.");
@@ -855,7 +855,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
                     dataPackageSelection,
                     applicationInfo,
                     featurePackConfigurationReader,
-                    FiRe);
+                    fiRe);
 
                 Tracer<ProductSupportToolForStore>.WriteInformation("Application UI has finished initializing.");
                 // The worker module is handed over only after the main form is constructed.
