@@ -143,7 +143,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
         public ProductSupportToolForStore()
         {
             // An empty handler is attached to ProcessExit.
-            AppDomain.CurrentDomain.ProcessExit += new EventHandler(delegate (Object e, EventArgs g)
+            AppDomain.CurrentDomain.ProcessExit += new EventHandler(delegate (Object sender, EventArgs args)
                 {
                 });
 
@@ -876,7 +876,7 @@ namespace Nokia.CareSuite.Applications.ProductSupportToolForStore
                         splashScreen.Close();
                     };
 
-                mainFormView.Shown += delegate(object e, EventArgs g)
+                mainFormView.Shown += delegate(object sender, EventArgs args)
                     {
                         // Check whether we automatically  logged in using SSO
                         if (signInWorkflow.TryRestoreSignOnState())
