@@ -182,8 +182,7 @@ namespace Nokia.CareSuite.Applications.Troubleshooting.Model
             }
 
             // Parsing ignores case; a name that matches no AppName member returns false.
-            var result = Enum.TryParse(applicationName, true, out appName);
-            return result;
+            return Enum.TryParse(applicationName, true, out appName);
         }
 
         /// <summary>
