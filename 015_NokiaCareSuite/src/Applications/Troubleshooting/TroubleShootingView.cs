@@ -519,7 +519,7 @@ namespace Nokia.CareSuite.Applications.Troubleshooting
         private void HandleKeyDown(object sender, KeyEventArgs e)
         {
             // escape
-            if (e.KeyValue == 27)
+            if (e.KeyValue == (int)Keys.Escape)
             {
                 Close();
             }
