@@ -120,13 +120,13 @@ namespace Nokia.NtaBlockLibrary
         /// <summary>
         /// Sets the RF channel for all the subblocks in the sequence
         /// </summary>
-        /// <param name="channelLochupTable">The channel look-up table. It's generic dictionary in which the key is the channel  
+        /// <param name="channelLookupTable">The channel look-up table. It's generic dictionary in which the key is the channel  
         /// identifier and the value is the actul RF channel</param>
-        public void SetChannels(ChannelLookupTable channelLochupTable)
+        public void SetChannels(ChannelLookupTable channelLookupTable)
         {
             // ChannelLookupTable converts to a string-to-int dictionary, so both overloads share
             // one code path.
-            Dictionary<string, int> btsChannels = channelLochupTable;
+            Dictionary<string, int> btsChannels = channelLookupTable;
             SetChannels(btsChannels );
         }
 
