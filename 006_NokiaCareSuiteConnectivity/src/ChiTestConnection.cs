@@ -58,7 +58,7 @@ namespace Nokia.CareSuite.Connectivity
         /// <summary>
         /// Number of FUSE endpoints.
         /// </summary>
-        private int enpointCount;
+        private int endpointCount;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ChiTestConnection"/> class.
@@ -373,8 +373,8 @@ namespace Nokia.CareSuite.Connectivity
         /// </summary>
         private bool EndpointCountChanged(int currentEndPointCount)
         {
-            int lastEndPointCount = enpointCount;
-            enpointCount = currentEndPointCount;
+            int lastEndPointCount = endpointCount;
+            endpointCount = currentEndPointCount;
             return (lastEndPointCount != currentEndPointCount);
         }
 
@@ -397,7 +397,7 @@ namespace Nokia.CareSuite.Connectivity
         {
             // A null or purely managed instance is skipped. The reference count returned by the
             // release is ignored.
-            if ((o != null) && this.marshalHelper.IsComOBject(o))
+            if ((o != null) && this.marshalHelper.IsComObject(o))
             {
                 this.marshalHelper.ReleaseComObject(o);
             }

@@ -10,7 +10,7 @@ namespace Nokia.CareSuite.Connectivity
         /// </summary>
         /// <param name="o">Instance to check</param>
         /// <returns>True if the instance is COM object and False otherwise.</returns>
-        bool IsComOBject(object o);
+        bool IsComObject(object o);
 
         /// <summary>
         /// Release the com object

@@ -9,7 +9,7 @@ namespace Nokia.CareSuite.Connectivity
     /// </summary>
     internal sealed class MarshalHelper : IMarshalHelper
     {
-        bool IMarshalHelper.IsComOBject(object o)
+        bool IMarshalHelper.IsComObject(object o)
         {
             // Marshal.IsComObject returns false for plain managed objects, so test doubles pass
             // through without being released.
